@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using MEC;
+using Services;
+using UnityEngine;
+using Controllers;
+
+namespace AI {
+	public static class RegularCustomerBehaviours {
+    /// <summary>
+    /// Assumes the target is a GymEquipmentView; any other target throws InvalidCastException.
+    /// </summary>
+    public static IEnumerator<float> UseGymEquipment<T>(IRunner<T> runner) {
+      var container = runner.Container;
+      var equipmentUse = container.GetEntity<CustomerEquipmentUse>();
+      var gymEquipment = ((GymEquipmentView)equipmentUse.Target).GymEquipment;
+
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.UseGymEquipment(runner)));
+    }
+
+    /// <summary>
+    /// Mounts the equipment, uses it, then dismounts, each step finishing before the next starts.
+    /// </summary>
+    public static IEnumerator<float> FullyUseGymEquipment<T>(IRunner<T> runner) {
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.StraddleEquipment(runner)));
+      
+      yield return runner.WaitFor(
+        runner.Run(UseGymEquipment(runner)));
+      
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.UnstraddleEquipment(runner)));
+    }
+
+    /// <summary>
+    /// Same sequence as for gym equipment, using the furniture routine.
+    /// </summary>
+    public static IEnumerator<float> FullyUseFurniture<T>(IRunner<T> runner) {
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.StraddleEquipment(runner)));
+      
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.UseFurniture(runner)));
+      
+      yield return runner.WaitFor(
+        runner.Run(CustomerBehaviours.UnstraddleEquipment(runner)));
+    }
+  }
+}

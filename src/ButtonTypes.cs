@@ -1,0 +1,9 @@
+public enum ButtonTypes
+{
+    /// <summary>
+    /// NotDefined is 0, the default value of an unset field.
+    /// </summary>
+    NotDefined = 0,
+    Previous = 1,
+    Next = 2,
+}

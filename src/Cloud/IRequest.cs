@@ -1,0 +1,10 @@
+namespace Cloud
+{
+    /// <summary>
+    /// A pending cloud request advanced each tick.
+    /// </summary>
+    public interface IRequest
+    {
+        void Tick( float deltaTime );
+    }
+}

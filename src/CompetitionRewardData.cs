@@ -1,0 +1,13 @@
+using UnityEngine;
+using Core;
+
+public class CompetitionRewardData
+{
+    /// <summary>
+    /// Gem reward per competition tier.
+    /// </summary>
+    [FromCSV("Municipal", Importer = typeof(IntImporter))]
+    public int MunicipalGemReward;
+    [FromCSV("International", Importer = typeof(IntImporter))]
+    public int InternationalGemReward;
+}

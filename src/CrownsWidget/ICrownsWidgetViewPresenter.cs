@@ -1,0 +1,12 @@
+using MVC;
+
+namespace CrownsWidget
+{
+    /// <summary>
+    /// Shows crowns as preformatted text.
+    /// </summary>
+    public interface ICrownsWidgetViewPresenter : IBaseViewPresenter
+    {
+        void SetCrowns( string text );
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using Core;
+
+[CreateAssetMenu(fileName = "Floor", menuName = "Entity/Floor")]
+public class Floor : PhysicalEntity
+{
+    public FloorType FloorType;
+}

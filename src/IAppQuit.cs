@@ -1,0 +1,4 @@
+public interface IAppQuit
+{
+    void OnAppQuit();
+}

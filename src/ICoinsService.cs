@@ -1,0 +1,17 @@
+using System;
+using UniRx;
+
+public interface ICoinsService : IService
+{
+    event Action<CoinsVerb, long> CoinsChanged;
+
+    /// <summary>
+    /// The balance is a long, while Spend and Add take int amounts.
+    /// </summary>
+    ReactiveProperty<long> Coins
+    {
+        get;
+    }
+    void Spend(int cost);
+    int Add(CoinsVerb verb, int coins, bool modifiable = true);
+}

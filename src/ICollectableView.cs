@@ -1,0 +1,4 @@
+public interface ICollectableView
+{
+    void Collect();
+}

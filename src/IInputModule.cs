@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface IInputModule
+{
+    InputModulePriority Priority
+    {
+        get;
+    }
+    GameObject GetGameObject();
+}

@@ -1,0 +1,4 @@
+public interface ILateInitializable
+{
+    void LateInit();
+}

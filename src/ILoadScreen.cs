@@ -1,0 +1,6 @@
+using UniRx;
+
+public interface ILoadScreen : IService
+{
+    IObservable<Unit> Show();
+}

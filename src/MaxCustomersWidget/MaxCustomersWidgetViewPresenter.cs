@@ -1,0 +1,19 @@
+using MVC;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MaxCustomersWidget
+{
+    public class MaxCustomersWidgetViewPresenter : BaseViewPresenter
+    {
+        [SerializeField] private Text MaxCustomersText;
+
+        /// <summary>
+        /// Shows the number as plain digits.
+        /// </summary>
+        public void SetMaxCustomers(int maxCustomers)
+        {
+            MaxCustomersText.text = maxCustomers.ToString();
+        }
+    }
+}

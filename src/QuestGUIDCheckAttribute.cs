@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Marker attribute with no members of its own.
+/// </summary>
+public class QuestGUIDCheckAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,10 @@
+namespace RenneTro
+{
+    /// <summary>
+    /// Handles clicks on the decoration warning.
+    /// </summary>
+    public interface IDecorationWarningService : IService
+    {
+        void WarningClicked();
+    }
+}

@@ -1,0 +1,9 @@
+using UniRx;
+
+namespace SettingsWidget
+{
+    public interface ISettingsWidgetController : IService
+    {
+        void ChangeBgmVolume(float volume);
+    }
+}

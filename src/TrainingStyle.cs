@@ -1,0 +1,9 @@
+/// <summary>
+/// Training styles a personal trainer can use.
+/// </summary>
+public enum TrainingStyle
+{
+    Normal,
+    Intense,
+    Harsh
+}
