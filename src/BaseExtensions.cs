@@ -198,3 +198,14 @@ public static class BaseExtensions {
         return sb.ToString();
     }
 }
+
+public static class xObservable {
+    /// <summary>
+    /// A two-argument event as a stream of tuples. The handler is added on the first subscription
+    /// and removed when the last one is disposed.
+    /// </summary>
+    public static IObservable<Tuple<T1, T2>> FromEvent<T1, T2>(Action<Action<T1, T2>> addHandler, Action<Action<T1, T2>> removeHandler) {
+        return Observable.FromEvent<Action<T1, T2>, Tuple<T1, T2>>(
+            handler => (arg1, arg2) => handler(Tuple.Create(arg1, arg2)), addHandler, removeHandler);
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 
 /// <summary>
 /// Base of all settings entities. Name is the key the shop and the gym use to match entities.

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Game.Quests;
-using Services.Http;
 using UniRx;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 
 [CreateAssetMenu(fileName = "Floor", menuName = "Entity/Floor")]
 public class Floor : PhysicalEntity

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 
 [CreateAssetMenu(fileName = "Furniture", menuName = "Entity/Furniture")]
 public class Furniture : Equipment

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core;
 using UnityEngine.Serialization;
 
 [CreateAssetMenu(fileName = "GymEquipment", menuName = "Entity/GymEquipment")]

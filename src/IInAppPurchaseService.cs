@@ -13,8 +13,5 @@ public interface IInAppPurchaseService : IService, IInitializable
         get;
     }
     HardCurrencyItem[] GetProducts();
-    /// <summary>
-    /// Qualified as UniRx.IObservable because System is also imported.
-    /// </summary>
-    UniRx.IObservable<Unit> OnGemChestPurchased();
+    IObservable<Unit> OnGemChestPurchased();
 }

@@ -1,7 +1,5 @@
 using AI;
-using CI.QuickSave;
 using GameSparks.Core;
-using GameSparks.RT;
 using UniRx;
 
 /// <summary>

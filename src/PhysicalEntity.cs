@@ -1,4 +1,3 @@
-using Game.Quests;
 using UnityEngine;
 
 public class PhysicalEntity : Entity

@@ -37,7 +37,7 @@ public class RegularStats
 	}
 
 	[JsonIgnore]
-	public UniRx.IObservable<Unit> OnChanged
+	public IObservable<Unit> OnChanged
 	{
 		get
 		{

@@ -2,7 +2,7 @@ using System;
 using Cloud;
 using Newtonsoft.Json;
 using Quests;
-using Quests.PlayerTasksService;
+using static Quests.PlayerTasksService;
 using RegularShopWidget;
 using UniRx;
 using UnityEngine;

@@ -44,7 +44,7 @@ public partial class TournamentAutoplay : ITournamentAutoplay, IService, IInitia
 		_state = Singleton<ServiceLocator>.Instance.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData().SaveGame.MunicipalTournamentAutoplayState;
 	}
 
-	public UniRx.IObservable<Unit> OnTournamentButtonShake()
+	public IObservable<Unit> OnTournamentButtonShake()
 	{
 		return _onTournamentButtonShakeSubject;
 	}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Core;
 using UnityEngine.Serialization;
 
 [Serializable]

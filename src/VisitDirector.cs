@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UniRx;
 using Cloud;
-using Utils;
 
 public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILateInitializable
 {

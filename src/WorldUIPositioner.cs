@@ -1,4 +1,3 @@
-using UI.Marks;
 using UnityEngine;
 
 public class WorldUIPositioner : MonoBehaviour, AI.IEntity {

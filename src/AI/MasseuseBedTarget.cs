@@ -1,5 +1,4 @@
 using MEC;
-using Services;
 using UnityEngine;
 
 namespace AI {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MEC;
-using Services;
 using UnityEngine;
 
 namespace AI {

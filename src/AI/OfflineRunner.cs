@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MEC;
-using Services;
 using UnityEngine;
 using UnityEngine.Assertions;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using MEC;
-using Services;
 using UnityEngine;
-using Controllers;
 
 namespace AI {
 	public static class RegularCustomerBehaviours {

@@ -8,7 +8,7 @@ namespace AI
   /// <summary>
   /// Starts and tracks the coroutine flows of customers and staff.
   /// </summary>
-  public class RunnerService : Services.IService
+  public class RunnerService : IService
   {
     private readonly Dictionary<RegularCustomer, Runner> _regularCustomerRunners;
 
@@ -133,7 +133,7 @@ namespace AI
       
       // Waits one frame before notifying the staff service and destroying the object.
       yield return Timing.WaitForOneFrame;
-      var staff = Services.Singleton<Services.ServiceLocator>.Instance.GetService<Services.IStaffService>();
+      var staff = Singleton<ServiceLocator>.Instance.GetService<IStaffService>();
       staff.StaffMemberAboutToBeDestroyed(staffMemberView);
       Object.Destroy(staffMemberView.gameObject);
     }

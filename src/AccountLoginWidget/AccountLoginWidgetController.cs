@@ -3,7 +3,6 @@ using Cloud;
 using System;
 using UniRx;
 using UnityEngine;
-using Voodoo.Sauce.Internal;
 
 namespace AccountLoginWidget
 {

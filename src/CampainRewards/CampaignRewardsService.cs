@@ -152,7 +152,7 @@ namespace CampainRewards
             return _currentDay;
         }
 
-        public UniRx.IObservable<Unit> OnClaimedCurrentDayReward()
+        public IObservable<Unit> OnClaimedCurrentDayReward()
         {
             return _onRewardClaimedSubject;
         }

@@ -1,11 +1,7 @@
 using System.Linq;
-using GameManager;
 using UnityEngine;
 using UniRx;
 using EntitySelection;
-using EntityStatisticsStorage;
-using SRF.Service;
-using Training;
 
 namespace EntitySelection
 {

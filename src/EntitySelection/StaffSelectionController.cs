@@ -1,10 +1,8 @@
 using DialogBox;
-using GameManager;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using EntitySelection;
-using SRF.Service;
 
 namespace EntitySelection 
 {

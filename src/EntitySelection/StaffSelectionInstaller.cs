@@ -1,5 +1,4 @@
 using EntitySelection;
-using SRF.Service;
 using UnityEngine;
 
 namespace EntitySelection

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UniRx;
 using EntitySelection;
-using SRF.Service;
 
 namespace EntitySelection
 {

@@ -10,8 +10,6 @@ namespace Internal
 	using System;
 	using System.Collections.Generic;
 	using System.IO;
-	using UI;
-	using UI.ScreensController;
 	using UnityEngine;
 	using UnityEngine.SceneManagement;
 	using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using NovelCore;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

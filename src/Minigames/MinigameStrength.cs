@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Voodoo.Sauce.Internal;
 using DG.Tweening;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using NovelCore;
 using UniRx;
 using UnityEngine;
 

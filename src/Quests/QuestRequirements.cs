@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using UniRx;
 using UnityEngine;
 using GameSparks;
@@ -8,10 +7,6 @@ using GameSparks.Api.Requests;
 
 namespace Quests
 {
-    /// <summary>
-    /// Comparison used by quest requirements against a target value.
-    /// </summary>
-    public enum CompareOperator { Bigger, BiggerOrEqual, Equal, Lesser, LesserOrEqual }
     public enum DailyTaskType { Q1, Q2, Q3, QOverall }
 
 }

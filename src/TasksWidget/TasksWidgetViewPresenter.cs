@@ -1,7 +1,6 @@
 namespace TasksWidget
 {
     using MVC;
-    using MVC.UI;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using UniRx;
 using Random = System.Random;
 using Tutorial;
 using System.Linq;
-using SRF.Service;
 
 namespace Tutorial
 {

@@ -1,4 +1,3 @@
-using SRF.Service;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

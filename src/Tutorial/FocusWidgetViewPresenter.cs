@@ -1,11 +1,9 @@
 using System;
 using UnityEngine.Assertions;
 using DG.Tweening;
-using GameManager;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using SRF.Service;
 
 namespace Tutorial
 {

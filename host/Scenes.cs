@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// One builder per scene: each creates the scene's root objects from the prefabs under
+/// Assets/Resources/Scenes/&lt;scene&gt;/, in the order listed, named as their files.
+/// </summary>
+public static class Scenes
+{
+    public const string Startup = "_Startup";
+    public const string Gym = "_Gym";
+    public const string Minigames = "_Minigames";
+
+    public static void Register()
+    {
+        SceneManager.RegisterSceneBuilder(Startup, () => Build(Startup));
+        SceneManager.RegisterSceneBuilder(Gym, () => Build(Gym));
+        SceneManager.RegisterSceneBuilder(Minigames, () => Build(Minigames));
+    }
+
+    private static readonly string[] StartupRoots = { };
+    private static readonly string[] GymRoots = { };
+    private static readonly string[] MinigamesRoots = { };
+
+    private static void Build(string scene)
+    {
+        var roots = scene == Startup ? StartupRoots : scene == Gym ? GymRoots : MinigamesRoots;
+        foreach (var root in roots)
+        {
+            var instance = Object.Instantiate(Resources.Load<GameObject>("Scenes/" + scene + "/" + root));
+            instance.name = root;
+        }
+    }
+}

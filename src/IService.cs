@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for everything the ServiceLocator holds.
+/// </summary>
+public interface IService
+{
+}

@@ -1,0 +1,9 @@
+public class Singleton<T> where T : class, new()
+{
+    private static T _instance;
+
+    public static T Instance
+    {
+        get { return _instance ?? (_instance = new T()); }
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine.Events.UnityEvent / UnityAction (Unity engine): listener lists invoked in order of adding.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    // Shared listener list; Invoke works on a copy so listeners may add or remove listeners while running.
+    [Serializable]
+    public abstract partial class UnityEventBase
+    {
+        readonly List<Delegate> m_Listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate call)
+        {
+            if (call != null) m_Listeners.Add(call);
+        }
+
+        protected void RemoveDelegate(Delegate call)
+        {
+            int i = m_Listeners.IndexOf(call);
+            if (i >= 0) m_Listeners.RemoveAt(i);
+        }
+
+        protected Delegate[] Snapshot()
+        {
+            return m_Listeners.ToArray();
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
+
+        public void Invoke()
+        {
+            foreach (var d in Snapshot()) ((UnityAction)d)();
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (var d in Snapshot()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Vector2Int (Unity engine): integer 2D vector.
+namespace UnityEngine
+{
+    [Serializable]
+    public partial struct Vector2Int : IEquatable<Vector2Int>
+    {
+        public int x;
+        public int y;
+
+        public Vector2Int(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public int sqrMagnitude { get { return x * x + y * y; } }
+
+        public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
+        public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
+        public static Vector2Int operator *(Vector2Int a, int d) { return new Vector2Int(a.x * d, a.y * d); }
+
+        public static bool operator ==(Vector2Int lhs, Vector2Int rhs) { return lhs.x == rhs.x && lhs.y == rhs.y; }
+        public static bool operator !=(Vector2Int lhs, Vector2Int rhs) { return !(lhs == rhs); }
+
+        public bool Equals(Vector2Int other) { return x == other.x && y == other.y; }
+        public override bool Equals(object other) { return other is Vector2Int && Equals((Vector2Int)other); }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
+
+        public override string ToString()
+        {
+            return string.Format("({0}, {1})", x, y);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game as the host does, on a fresh player folder, and runs frames until a condition holds.
+/// </summary>
+public static class GameHarness
+{
+    public static string NewDataPath()
+    {
+        return Path.Combine(Path.GetTempPath(), "gym-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    public static void Start(string dataPath = null)
+    {
+        Engine.Reset();
+        Singleton<ServiceLocator>.Instance.DestroyServices();
+        Program.Start(dataPath ?? NewDataPath());
+    }
+
+    public static void RunUntil(Func<bool> condition, float maxSeconds = 30f, string what = "condition")
+    {
+        float waited = 0f;
+        while (!condition())
+        {
+            Assert.That(waited, Is.LessThan(maxSeconds), "Timed out waiting for " + what);
+            Engine.Step(1f / 30f);
+            waited += 1f / 30f;
+        }
+    }
+}
