@@ -18,9 +18,20 @@ public static class Scenes
         SceneManager.RegisterSceneBuilder(Minigames, () => Build(Minigames));
     }
 
-    private static readonly string[] StartupRoots = { };
-    private static readonly string[] GymRoots = { };
-    private static readonly string[] MinigamesRoots = { };
+    private static readonly string[] StartupRoots =
+    {
+        "StartupBootstrapper", "ProgressDialog", "DialogBox", "LoadScreen", "StartupAuthentication", "EventSystem", "MainCamera"
+    };
+    private static readonly string[] GymRoots =
+    {
+        "CameraRig", "EventSystem", "GymBootstrapper", "TimeController", "VFXService", "LoadScreen", "EntityPlacer",
+        "RoomPlacer", "CharacterEditor", "GymNavMeshBuilder", "VisitDirector", "PhotoStudio", "FocusService",
+        "SaveDialogOnBackButton", "DialogBox", "ProgressDialog", "ConfirmationDialogBox", "HUD",
+        "RushHourWidget", "RenneTroWidget", "TasksWidget", "AscensionWidget", "HeadhunterWidget",
+        "Shop", "GemShop", "EntitySelection", "StaffSelection", "RegularsDrawer", "RegularPanel", "RegularShop", "Settings", "GymPage",
+        "TournamentWindow", "CompetitionResultsWindow", "FloorSwitcherWidget", "AccountLoginWidget", "IssueReporterWidget"
+    };
+    private static readonly string[] MinigamesRoots = { "Minigames" };
 
     private static void Build(string scene)
     {

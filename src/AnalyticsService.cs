@@ -21,6 +21,15 @@ public class AnalyticsService : IAnalyticsService, IService, ILateInitializable,
     }
 
     /// <summary>
+    /// Reports window opens and level-ups once the gym services are up.
+    /// </summary>
+    public void LateInit()
+    {
+        Singleton<ServiceLocator>.Instance.GetService<IWindowService>().OnWindowOpened().Subscribe(OnWindowOpened).AddTo(_disposables);
+        Singleton<ServiceLocator>.Instance.GetService<ILevelXPService>().Level.Subscribe(OnLevelChanged).AddTo(_disposables);
+    }
+
+    /// <summary>
     /// A WindowType.None value sends nothing, so closing to no window is not logged as an open.
     /// </summary>
     private static void OnWindowOpened(WindowType windowOpened)
@@ -348,6 +357,11 @@ public class AnalyticsService : IAnalyticsService, IService, ILateInitializable,
     public void TrackCampaignRewardClaimed(int day)
     {
         GameAnalytics.NewDesignEvent("featureUsed:campaignRewardClaimed", day);
+    }
+
+    public void TrackGymAssign(string regularName)
+    {
+        GameAnalytics.NewDesignEvent("featureUsed:regular:assignToGym:" + regularName);
     }
 
     #endregion

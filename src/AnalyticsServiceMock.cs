@@ -150,4 +150,8 @@ public class AnalyticsServiceMock : IAnalyticsService, IService, ILateInitializa
     public void TrackCampaignRewardClaimed(int day)
     {
     }
+
+    public void TrackGymAssign(string regularName)
+    {
+    }
 }

@@ -7,6 +7,10 @@ using UnityEngine;
 public class AscendButtonShake : MonoBehaviour {
     [SerializeField] private Animator AscendButtonAnimator;
 
+    private void Start() {
+        Singleton<ServiceLocator>.Instance.GetService<ILevelXPService>().OnLostXPBecauseOfAscension().Subscribe(Shake).AddTo(this);
+    }
+
     private void Shake(Unit unit) {
         AscendButtonAnimator.SetTrigger("Shake");
     }

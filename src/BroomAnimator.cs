@@ -1,4 +1,5 @@
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 public class BroomAnimator : MonoBehaviour, AI.IEntity
 {

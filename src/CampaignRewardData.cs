@@ -2,10 +2,7 @@ using UnityEngine;
 
 public class CampaignRewardData
 {
-    /// <summary>
-    /// Day reads the same "Coins" column as Coins, so it always holds the coin amount.
-    /// </summary>
-    [FromCSV("Coins", Importer = typeof(IntImporter))]
+    [FromCSV("Day", Importer = typeof(IntImporter))]
     public int Day;
     [FromCSV("Coins", Importer = typeof(IntImporter))]
     public int Coins;

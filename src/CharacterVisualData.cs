@@ -32,6 +32,14 @@ public class CharacterVisualData
     public bool SportyOutfit { get; set; }
 
     public bool LongSleevesOutfit { get; set; }
+
+    public int Glasses { get; set; }
+
+    public int Hat { get; set; }
+
+    public int Scar { get; set; }
+
+    public int Eyebrows { get; set; }
     
     /// <summary>
     /// Regular visitors get a slimmer body range and exactly one casual outfit flag. Staff always

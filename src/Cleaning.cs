@@ -9,6 +9,16 @@ using UnityEngine;
 public class Cleaning : AI.IEntity, ICleaning
 {
     /// <summary>
+    /// The gym-cleaned signal is tied to the janitor's object, so it ends when the janitor goes.
+    /// </summary>
+    public Cleaning(GameObject owner)
+    {
+        _staff = Singleton<ServiceLocator>.Instance.GetService<IStaffService>();
+        _staffSettings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<StaffSettings>();
+        Singleton<ServiceLocator>.Instance.GetService<RenneTro.IRenneTroService>().OnGymCleaned().Subscribe(OnStartCleaning).AddTo(owner);
+    }
+
+    /// <summary>
     /// Reads the shared timer in the staff state, so it survives saves.
     /// </summary>
     public bool ShouldClean { get { return _staff.JanitorCleaningTimer.Value > 0; } }

@@ -125,6 +125,7 @@ public class ComicsBubble : MonoBehaviour
 
 		IsActive = new ReactiveProperty<ComicsBubbleType?>();
 		_visitDirectorService = ServiceLocator.Instance.GetService<IVisitDirectorService>();
+		_visitDirectorService.AreComicsBubblesShown.Subscribe(OnShouldShowBubble).AddTo(this);
 
 		var settingsService = ServiceLocator.Instance.GetService<ISettingsService>();
 		_iconSettings = settingsService.Load<IconSettings>();

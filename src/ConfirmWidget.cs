@@ -56,6 +56,17 @@ public class ConfirmWidget : MonoBehaviour
 		set { DeleteButton.gameObject.SetActive(value); }
 	}
 
+	/// <summary>
+	/// Each button raises its own event when clicked.
+	/// </summary>
+	void Awake()
+	{
+		ConfirmButton.onClick.AddListener(ConfirmButtonClicked);
+		CancelButton.onClick.AddListener(CanceledButtonClicked);
+		DeleteButton.onClick.AddListener(DeleteButtonClicked);
+		RotateRightButton.onClick.AddListener(RotateRightButtonClicked);
+	}
+
 	public void ConfirmButtonClicked()
 	{
 		if(Confirmed != null) Confirmed();

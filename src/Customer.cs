@@ -1,3 +1,4 @@
+using System.Linq;
 using AI;
 using BatteryWidget;
 using JetBrains.Annotations;
@@ -6,12 +7,13 @@ using UniRx;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// Scene component for one visitor. Position and Rotation read and write the object's transform
 /// directly.
 /// </summary>
-public class Customer : MonoBehaviour, ICustomer, IPhysical, ICustomerInitialSettings
+public class Customer : MonoBehaviour, ICustomer, IPhysical, ICustomerInitialSettings, ICustomerStateEntity
 {
     [Header("References")] [SerializeField] private SpeedUpInputModule SpeedUpButton;
     [SerializeField] private BatteryWidgetInstaller BatteryWidgetInstaller;
@@ -95,6 +97,64 @@ public class Customer : MonoBehaviour, ICustomer, IPhysical, ICustomerInitialSet
         var settingsService = ServiceLocator.Instance.GetService<ISettingsService>();
         _settings = settingsService.Load<CustomerSettings>();
         _visitDirectorSettings = settingsService.Load<VisitDirectorSettings>();
+    }
+
+    /// <summary>
+    /// Called by the visit director right after instantiating, before Start, so the customer is
+    /// complete when the caller reads it.
+    /// </summary>
+    public void Init(CustomerSex sex, CharacterVisualData visualData)
+    {
+        CustomerSex = sex;
+        VisualData = visualData ?? CharacterVisualData.GenerateNewCharacterVisualData(false, sex, false);
+
+        var ascensionService = ServiceLocator.Instance.GetService<IAscensionService>();
+        MaxStamina = ascensionService.GetCustomerStamina(0);
+        Stamina = new Stamina(MaxStamina);
+
+        var model = Instantiate(sex == CustomerSex.Male ? _visitDirectorSettings.MaleModel : _visitDirectorSettings.FemaleModel, VisualTransform);
+        var customization = model.GetComponent<CharacterCustomization>();
+        if (customization != null)
+        {
+            customization.Customize(VisualData, sex);
+        }
+        var animator = model.GetComponent<Animator>();
+
+        _comicsBubble = Instantiate(ComicsBubblePrefab, ComicsBubbleParent).GetComponent<ComicsBubble>();
+
+        // Satisfaction starts full at 1 and drains while the customer waits for a free usable.
+        _stateSatisfaction = new CustomerSatisfaction(_comicsBubble, 1f);
+        _stateFurnitureRetention = new FurnitureRetention();
+
+        // The preferred machine is one the customer's tier can use, picked among those in the gym.
+        var usableEquipment = ServiceLocator.Instance.GetService<IGymService>().AllEquipmentViews
+            .Where(e => e.GymEquipment.Usable.StaminaChange.Type <= MaxStamina.Type)
+            .ToList();
+        if (usableEquipment.Count > 0)
+        {
+            _preferredEquipment = new PreferredEquipment(usableEquipment[Random.Range(0, usableEquipment.Count)].Equipment.Name);
+        }
+
+        StateEquipmentUse = new CustomerEquipmentUse(_settings) { IsSpeedUpButtonEnabled = new ReactiveProperty<bool>(false) };
+        StateEquipmentUse.IsSpeedUpButtonEnabled.Subscribe(SetSpeedUpButtonActive).AddTo(this);
+        // The first speed-up button shown anywhere is what the speed-up tutorial waits for.
+        StateEquipmentUse.IsSpeedUpButtonEnabled.Where(e => e).Subscribe(_ => ServiceLocator.Instance.GetService<IVisitDirectorService>().IsTheFirstSpeedupEnabled.Value = true).AddTo(this);
+        SpeedUpButton.SetEquipment(StateEquipmentUse);
+        GetBatteryController().SetStamina(Stamina, MaxStamina);
+
+        EntityContainer.AddEntity(new CustomerAgent(GetComponent<UnityEngine.AI.NavMeshAgent>(), animator));
+        EntityContainer.AddEntity(this);
+        EntityContainer.AddEntity(new AnimatorEntity(animator));
+        EntityContainer.AddEntity(StateEquipmentUse);
+        EntityContainer.AddEntity(_stateSatisfaction);
+        EntityContainer.AddEntity(_stateFurnitureRetention);
+        EntityContainer.AddEntity(new EquipmentUsageHistory());
+        if (_preferredEquipment != null)
+        {
+            EntityContainer.AddEntity(_preferredEquipment);
+        }
+        EntityContainer.AddEntity(new ComicsBubbleEntity(_comicsBubble));
+        EntityContainer.AddEntity(WorldUI);
     }
 
     protected void Start()

@@ -13,9 +13,57 @@ public class DecorationView : MonoBehaviour, ICollectableView
 	IFlyingTextService _flyingTextService;
 	IAnalyticsService _analyticsService;
 
+	RenneTro.IRenneTroService _renneTro;
+	DecorationsSettings _settings;
+	float _gatheringTimer;
+	float _showTimer;
+
 	public ReactiveProperty<int> CrownsToCollect { get; private set; }
 	public bool ShowCrowns { get; set; }
     public Decoration Decoration { get { return GetComponent<EntityView>().Entity as Decoration; } }
+
+	/// <summary>
+	/// Created here, before the gym hands back saved crowns right after instantiating the view.
+	/// </summary>
+	void Awake()
+	{
+		CrownsToCollect = new ReactiveProperty<int>(0);
+		CrownsToCollect.Subscribe(OnCrownsToCollectChanged).AddTo(this);
+	}
+
+	void Start()
+	{
+		var services = Singleton<ServiceLocator>.Instance;
+		_crownsService = services.GetService<ICrownsService>();
+		_flyingTextService = services.GetService<IFlyingTextService>();
+		_analyticsService = services.GetService<IAnalyticsService>();
+		_renneTro = services.GetService<RenneTro.IRenneTroService>();
+		_settings = services.GetService<ISettingsService>().Load<DecorationsSettings>();
+	}
+
+	/// <summary>
+	/// Gathers the decoration's bonus in crowns at every gathering interval while the gym is clean
+	/// enough (over half clean when cleanliness is in play), and shows the crowns to collect at
+	/// every show interval.
+	/// </summary>
+	void Update()
+	{
+		_gatheringTimer += Time.deltaTime;
+		if (_gatheringTimer >= _settings.SecondsBetweenCrownsGathering)
+		{
+			_gatheringTimer -= _settings.SecondsBetweenCrownsGathering;
+			if (_renneTro == null || _renneTro.GymCleanliness.Value > 0.5f)
+				CrownsToCollect.Value += Decoration.Bonus;
+		}
+
+		_showTimer += Time.deltaTime;
+		if (_showTimer >= _settings.SecondsBetweenCrownsShows)
+		{
+			_showTimer -= _settings.SecondsBetweenCrownsShows;
+			ShowCrowns = true;
+			OnCrownsToCollectChanged(CrownsToCollect.Value);
+		}
+	}
 
 	public void Collect()
 	{

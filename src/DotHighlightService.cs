@@ -49,8 +49,57 @@ public class DotHighlightService : IDotHighlightService
     
     public List<ShopDotHighlightData> ShopDotHighlightData => _state.ShopDotHighlightData;
 
+    /// <summary>
+    /// Takes the saved state (built from the gym on a first run), then keeps the section dots, the
+    /// shop dot and the tasks dot up to date.
+    /// </summary>
+    public void Init()
+    {
+        var services = Singleton<ServiceLocator>.Instance;
+        _levelXPService = services.GetService<ILevelXPService>();
+        _gym = services.GetService<IGymService>();
+        _settingsService = services.GetService<ISettingsService>();
+        _playerTasks = services.GetService<IPlayerTasksService>();
+        _campaginRewardsService = services.GetService<ICampaignRewardsService>();
+        _state = services.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData().SaveGame.DotHighlightServiceState;
+
+        if (_state.ShopDotHighlightData.Count == 0)
+        {
+            InitShopState();
+        }
+        else
+        {
+            RecheckShopState();
+        }
+
+        EquipmentSectionState = new ReactiveProperty<DotHighlightState>();
+        FurnitureSectionState = new ReactiveProperty<DotHighlightState>();
+        DecorationSectionState = new ReactiveProperty<DotHighlightState>();
+        ManagerSectionState = new ReactiveProperty<DotHighlightState>(DotHighlightState.PurchasedAndSeen);
+        ShopState = new ReactiveProperty<DotHighlightState>();
+        UpdateAllShopSectionStates();
+
+        // The shop dot lights while any section has an item not seen yet.
+        new IObservable<DotHighlightState>[] { EquipmentSectionState, FurnitureSectionState, DecorationSectionState, ManagerSectionState }.CombineLatest()
+            .Subscribe(states => ShopState.Value = states.Contains(DotHighlightState.NotSeen) ? DotHighlightState.NotSeen : DotHighlightState.PurchasedAndSeen)
+            .AddTo(_disposables);
+        ShopState.Subscribe(UpdateShopTuple).AddTo(_disposables);
+
+        _levelXPService.Level.Skip(1).Subscribe(OnNewEntitiesAvailable).AddTo(_disposables);
+        services.GetService<IMedalsService>().MedalsEarned.ObserveAdd().Subscribe(e => OnNewMedalAvailable(e.Key)).AddTo(_disposables);
+        _gym.AllEntities.ObserveAdd()
+            .Subscribe(e => UpdateShopHighlightStateOfSpecificItem(e.Value.GetComponent<EntityView>().Entity.Name, DotHighlightState.PurchasedAndSeen))
+            .AddTo(_disposables);
+
+        _playerTasks.OnTaskCompleted().Subscribe(_ => CheckIfAwardsPending()).AddTo(_disposables);
+        _playerTasks.OnTaskRewardClaimed().Subscribe(_ => CheckIfAwardsPending()).AddTo(_disposables);
+        _playerTasks.OnDailyTasksReseted().Subscribe(_ => CheckIfAwardsPending()).AddTo(_disposables);
+        _campaginRewardsService.OnClaimedCurrentDayReward().Subscribe(_ => CheckIfAwardsPending()).AddTo(_disposables);
+    }
+
     public void LateInit()
     {
+        CheckIfAwardsPending();
         UpdateShopTuple(ShopState.Value);
     }
     

@@ -61,9 +61,20 @@ public class EntityPlacer : MonoBehaviour, IEntityPlacerService
 	}
 
 	private void Start() {
+		var services = ServiceLocator.Instance;
+		_gym = services.GetService<IGymService>();
+		_highlightService = services.GetService<IHighlightService>();
+		_gymNavMeshBuilderService = services.GetService<IGymNavMeshBuilder>();
+		_soundService = services.GetService<ISoundService>();
+		_collisionService = services.GetService<CollisionService>();
+		_analytics = services.GetService<IAnalyticsService>();
+		_placementSettings = services.GetService<ISettingsService>().Load<PlacementSettings>();
+		_vfx = services.GetService<IVFXService>();
+		_timeController = services.GetService<ITimeController>();
+
 		IsOpen = ServiceLocator.Instance
-			.GetService<IControlPanel>()
-			.RegisterNewPanel();
+			.GetService<IWindowService>()
+			.GetWindowStatus(WindowType.EntityPlacer);
 
 		// Closing the panel by any route cancels an unfinished placement.
 		IsOpen.Subscribe(
@@ -79,6 +90,57 @@ public class EntityPlacer : MonoBehaviour, IEntityPlacerService
 		_confirmWidget.Canceled -= CancelPlaceAndClose;
 		_confirmWidget.Deleted -= DeleteAndClose;
 		_confirmWidget.RotateRight -= RotateRight;
+	}
+
+	/// <summary>
+	/// Without a view a bought entity is previewed at the middle of the camera view; with one, the
+	/// placed entity's visual is lifted out of the gym (and out of the collisions) to be moved.
+	/// </summary>
+	public void PlaceEntity(PhysicalEntity e, EntityView entityView = null, bool cannotBeDeleted = false) {
+		_entity = e;
+		_isBeingMoved = entityView != null;
+
+		if (!_isBeingMoved) {
+			_rotation = Quaternion.identity;
+			_collisionMatrix = e.CollisionMatrix.Clone();
+			transform.position = Camera.main.GetPositionAtMiddleOfCamera();
+			_draggableVisualEntity = Instantiate(e.VisualPrefab, transform);
+			_confirmWidget.IsDeleteButtonVisible = false;
+			_confirmWidget.IsCancelButtonVisible = !DisableCancelOnPurchasedObject;
+		} else {
+			_draggableEntityView = entityView.gameObject;
+			_rotation = entityView.transform.rotation;
+			_collisionMatrix = e.CollisionMatrix.RotateCollisionMatrix(_rotation);
+			_collisionService.RemoveEntity(entityView, _collisionMatrix);
+
+			transform.position = entityView.transform.position;
+			_draggableVisualEntity = entityView.VisualGameObject;
+			_draggableVisualEntity.transform.SetParent(transform);
+			_draggableVisualEntity.transform.localPosition = Vector3.zero;
+			_draggableVisualEntity.transform.localRotation = _rotation;
+
+			foreach (var rend in _draggableVisualEntity.GetComponentsInChildren<Renderer>()) {
+				rend.material.SetFloat("_OutlineWidth", 0.03f);
+			}
+
+			_confirmWidget.IsDeleteButtonVisible = !cannotBeDeleted && !DisableDeleteOnMovedObject;
+			_confirmWidget.IsCancelButtonVisible = true;
+		}
+
+		Draggable draggable = _draggableVisualEntity.AddComponent<Draggable>();
+		draggable.DragTransform = transform;
+		draggable.OnDrag().Subscribe(_ => {
+			CurrentPosition.Value = transform.position;
+			CheckPlace();
+		}).AddTo(draggable);
+		CurrentPosition.Value = transform.position;
+
+		_confirmWidget.gameObject.SetActive(true);
+		CheckPlace();
+
+		ServiceLocator.Instance.GetService<IVisitDirectorService>().AreComicsBubblesShown.Value = false;
+		_timeController.Pause(true);
+		IsOpen.Value = true;
 	}
 
 	public void ForceCancelPlacement() {
@@ -328,13 +390,13 @@ public class EntityPlacer : MonoBehaviour, IEntityPlacerService
 			return disposables;
 		}
 
-		IQuestingService questsSerivce = ServiceLocator.Instance.GetService<IQuestingService>();
-		if (questsSerivce.ContainsTargetInActiveTasks(DeleteButtonQuestTriggerID)) {
+		Quests.IQuestService questsSerivce = ServiceLocator.Instance.GetService<Quests.IQuestService>();
+		if (questsSerivce.IsQuestCompleted(DeleteButtonQuestTriggerID)) {
 			DisableDeleteOnMovedObject = false;
 			return disposables;
 		}
 
-		var experienceService = ServiceLocator.Instance.GetService<IExperienceService>();
+		var experienceService = ServiceLocator.Instance.GetService<ILevelXPService>();
 
 		experienceService
 			.Level
@@ -345,7 +407,7 @@ public class EntityPlacer : MonoBehaviour, IEntityPlacerService
 			.AddTo(disposables);
 
 		questsSerivce
-			.OnReturned
+			.OnQuestCompleted()
 			.Subscribe(QuestID =>
 			{
 				if (QuestID == DeleteButtonQuestTriggerID) {

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
+using Tutorial;
 
 public class EntityView : MonoBehaviour, IEntityView
 {

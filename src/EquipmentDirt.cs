@@ -1,3 +1,4 @@
+using UniRx;
 using UnityEngine;
 
 public class EquipmentDirt : MonoBehaviour
@@ -7,6 +8,16 @@ public class EquipmentDirt : MonoBehaviour
 
 	private const float CLOUD_MAX_EMISSION = 30f;
 	private const float PARTICLES_MAX_EMISSION = 6f;
+
+	/// <summary>
+	/// Follows the gym's cleanliness while the dirt-day feature runs (its service is there).
+	/// </summary>
+	private void Start()
+	{
+		var renneTro = Singleton<ServiceLocator>.Instance.GetService<RenneTro.IRenneTroService>();
+		if (renneTro != null)
+			renneTro.GymCleanliness.Subscribe(OnCleanlinessChanged).AddTo(this);
+	}
 
 	private void OnCleanlinessChanged(float cleanliness)
 	{

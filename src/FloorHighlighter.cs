@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
-public class FloorHighlighter : IHighlightService
+public class FloorHighlighter : IHighlightService, IInitializable
 {
     /// <summary>
     /// One cache per highlight layer, 0 to 2; Init must run before any call.

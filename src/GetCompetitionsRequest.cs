@@ -18,6 +18,15 @@ public class GetCompetitionsRequest : BaseRequest
         Data = new List<CompetitionData>();
     }
     
+    /// <summary>
+    /// The competitions open at the level of the loaded save.
+    /// </summary>
+    public IObservable<Unit> Execute()
+    {
+        var playerData = Singleton<ServiceLocator>.Instance.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData();
+        return Execute(playerData.SaveGame.Level.Value);
+    }
+
     public IObservable<Unit> Execute(int level)
     {
         new LogEventRequest()

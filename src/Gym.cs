@@ -148,12 +148,13 @@ public class Gym : IInitializable, IGymService
     }
 
     /// <summary>
-    /// Only the entity collection is updated. Floors are not removed here, and the GameObject and
-    /// its collision entry are left as they are.
+    /// Only the entity and floor lists are updated. The GameObject and its collision entry are left
+    /// as they are.
     /// </summary>
     public void RemoveEntity(GameObject entityGo)
     {
         _allEntities.Remove(entityGo);
+        _allFloor.Remove(entityGo);
     }
 
     public float SquareDistanceBetween(Transform t1, Transform t2) => (t1.position - t2.position).sqrMagnitude;
@@ -245,7 +246,7 @@ public class Gym : IInitializable, IGymService
     /// </summary>
     private Transform[] InitFloorStructure(string baseObjName)
     {
-        GameObject gymObject = GameObject.Find(baseObjName);
+        GameObject gymObject = GameObject.Find("/" + baseObjName);
         if (gymObject == null)
         {
             gymObject = new GameObject { name = baseObjName };

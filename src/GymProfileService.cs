@@ -16,11 +16,33 @@ public class GymProfileService : IGymProfileService, IService, IInitializable {
 
     public ReactiveProperty<string> GymName => _state.GymName;
     public ReactiveProperty<Sprite> GymPortrait { get; private set; }
+    public ReactiveProperty<RegularStats> GymStats { get; private set; }
+    public ReactiveProperty<CustomerSex> GymCustomerSex { get; private set; }
+    public ReactiveProperty<int> GymVipLevel { get; private set; }
+    public ReactiveProperty<float> GymSkinColor { get; private set; }
+    public ReactiveProperty<Color> GymHairColor { get; private set; }
+    public ReactiveProperty<int> GymHairStyle { get; private set; }
+    public ReactiveProperty<int> GymGlasses { get; private set; }
+    public ReactiveProperty<int> GymHat { get; private set; }
+    public ReactiveProperty<Color> GymOutfit { get; private set; }
+    public ReactiveProperty<int> GymScar { get; private set; }
+    public ReactiveProperty<int> GymEyebrows { get; private set; }
 
     private State _state;
 
     public GymProfileService() {
         GymPortrait = new ReactiveProperty<Sprite>();
+        GymStats = new ReactiveProperty<RegularStats>();
+        GymCustomerSex = new ReactiveProperty<CustomerSex>();
+        GymVipLevel = new ReactiveProperty<int>();
+        GymSkinColor = new ReactiveProperty<float>();
+        GymHairColor = new ReactiveProperty<Color>();
+        GymHairStyle = new ReactiveProperty<int>();
+        GymGlasses = new ReactiveProperty<int>();
+        GymHat = new ReactiveProperty<int>();
+        GymOutfit = new ReactiveProperty<Color>();
+        GymScar = new ReactiveProperty<int>();
+        GymEyebrows = new ReactiveProperty<int>();
     }
 
     public void Init() {

@@ -8,5 +8,6 @@ using GymWorld;
 public class GymSettings : GymWorld.Settings
 {
     public Vector3 GymMaxSize = new Vector3(1000, 4, 1000);
+    public int AgentTypeId;
     public SizeBounds CameraBoundsOffset = new SizeBounds(){Xbound = new Vector2(-5,5),Zbound = new Vector2(5,5)};
 }

@@ -47,4 +47,5 @@ public interface IAnalyticsService : IService, ILateInitializable, IDestroyable
     void TrackRushHourActivation();
     void TrackGymClean(float renneTro);
     void TrackCampaignRewardClaimed(int day);
+    void TrackGymAssign(string regularName);
 }

@@ -1,5 +1,6 @@
 using System;
 using UniRx;
+using UnityEngine;
 
 public interface ICoinsService : IService
 {
@@ -9,6 +10,10 @@ public interface ICoinsService : IService
     /// The balance is a long, while Spend and Add take int amounts.
     /// </summary>
     ReactiveProperty<long> Coins
+    {
+        get;
+    }
+    Sprite Icon
     {
         get;
     }

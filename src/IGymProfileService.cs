@@ -8,4 +8,19 @@ public interface IGymProfileService : IService
     /// </summary>
     ReactiveProperty<string> GymName { get; }
     ReactiveProperty<Sprite> GymPortrait { get; }
+
+    /// <summary>
+    /// Looks and stats of the regular assigned to the gym.
+    /// </summary>
+    ReactiveProperty<RegularStats> GymStats { get; }
+    ReactiveProperty<CustomerSex> GymCustomerSex { get; }
+    ReactiveProperty<int> GymVipLevel { get; }
+    ReactiveProperty<float> GymSkinColor { get; }
+    ReactiveProperty<Color> GymHairColor { get; }
+    ReactiveProperty<int> GymHairStyle { get; }
+    ReactiveProperty<int> GymGlasses { get; }
+    ReactiveProperty<int> GymHat { get; }
+    ReactiveProperty<Color> GymOutfit { get; }
+    ReactiveProperty<int> GymScar { get; }
+    ReactiveProperty<int> GymEyebrows { get; }
 }

@@ -1,5 +1,6 @@
 using System;
 using Assets.SimpleAndroidNotifications;
+using Enums = Assets.SimpleAndroidNotifications.Enums;
 using UnityEngine;
 
 /// <summary>

@@ -10,6 +10,11 @@ public class OpenWindowButton : MonoBehaviour
     [SerializeField] private Button Button;
     [SerializeField] private WindowType windowType;
 
+    private void Start()
+    {
+        Button.OnClickAsObservable().Subscribe(_ => OnClick()).AddTo(this);
+    }
+
     private void OnClick()
     {
         Singleton<ServiceLocator>.Instance.GetService<IWindowService>()

@@ -19,6 +19,20 @@ public class PersonalTrainer : StaffMemberView
     [SerializeField]
     GameObject ComicsBubblePrefab;
 
+    protected override void Start()
+    {
+        _staff = Singleton<ServiceLocator>.Instance.GetService<Staff>();
+        _flyingTextService = Singleton<ServiceLocator>.Instance.GetService<IFlyingTextService>();
+
+        var comicsBubble = Instantiate(ComicsBubblePrefab, ComicsBubbleParent).GetComponent<ComicsBubble>();
+        EntityContainer.AddEntity(new ComicsBubbleEntity(comicsBubble));
+
+        GetTarget();
+        _staff.State.PersonalTrainerAssignment.Subscribe(OnPersonalTrainerAssignedToCustomerChanged).AddTo(this);
+
+        base.Start();
+    }
+
     /// <summary>
     /// Bonus XP is the squared star level plus a training-style bonus; xpGain is not used.
     /// </summary>

@@ -249,6 +249,40 @@ public class RegularCommandExecutor
 				PopCommand();
 				continue;
 			}
+			//Heal
+			if (CommandBeingExecuted.Name == "Heal")
+			{
+				// The regular waits its turn in the bed's queue, then lies there for the recovery
+				// time, which is longer when no masseuse is hired.
+				var bed = _gymService.MasseuseBed;
+				var goToBed = Timing.RunCoroutine(Behaviours.GoTo<CoroutineHandle>(_commandRunner, bed.CustomerEntry.position, 0.6f));
+				yield return Timing.WaitUntilDone(goToBed);
+				while (bed.RegularQueue.Count > 0 && bed.RegularQueue[0] != _regularCustomer)
+				{
+					yield return Timing.WaitForOneFrame;
+				}
+				yield return _commandRunner.WaitFor(_commandRunner.Run(Behaviours.SnapToTransform<CoroutineHandle>(_commandRunner, bed.CustomerEntry, 0.4f)));
+
+				var masseuse = Singleton<ServiceLocator>.Instance.GetService<IStaffService>().GetStaffView<Masseuse>();
+				var recoveryTime = _settings.RegularInjuryRecoveryBaseDuration;
+				if (masseuse != null)
+				{
+					masseuse.Massage();
+				}
+				else
+				{
+					recoveryTime += _settings.RegularInjuryExtraTimeWithoutMasseuse;
+				}
+				yield return Timing.WaitForSeconds(recoveryTime);
+				if (masseuse != null)
+				{
+					masseuse.StopMassage();
+				}
+
+				bed.Dequeue();
+				PopCommand();
+				continue;
+			}
 			//Go do command
 			var entityView = CommandBeingExecuted.EntityView;
 			var gymEquipment = entityView.Equipment as GymEquipment;

@@ -24,6 +24,7 @@ public class RegularCustomer : MonoBehaviour, ICustomer, IPhysical, ICustomerSta
         public ReactiveCollection<CustomerCommand> Commands;
 		public List<CustomerTask> Tasks;
         public double CounterSinceLastTournamentAttempt;
+        public bool IsPlayerCreated;
 
         public CharacterVisualData CharacterVisualData { get; set; }
         public RegularStats Stats { get; set; }
@@ -68,6 +69,52 @@ public class RegularCustomer : MonoBehaviour, ICustomer, IPhysical, ICustomerSta
     private RegularCommandExecutor _regularCommandExecutor;
     private EntityContainer _entityContainer;
     private bool _isRegularSelected;
+
+    /// <summary>
+    /// Called by the visit director once State is set: builds the model and the entities, catches up
+    /// the queue for the time away, then walks in and starts taking commands.
+    /// </summary>
+    public void Init()
+    {
+        var settingsService = ServiceLocator.Instance.GetService<ISettingsService>();
+        _settings = settingsService.Load<CustomerSettings>();
+        _visitDirectorSettings = settingsService.Load<VisitDirectorSettings>();
+
+        VisualModel = Instantiate(CustomerSex == CustomerSex.Male ? MaleModel : FemaleModel, VisualTransform);
+        var customization = VisualModel.GetComponent<CharacterCustomization>();
+        if (customization != null)
+        {
+            customization.Customize(State.CharacterVisualData, CustomerSex);
+        }
+        var animator = VisualModel.GetComponent<Animator>();
+
+        ComicsBubble = Instantiate(ComicsBubblePrefab, ComicsBubbleParent).GetComponent<ComicsBubble>();
+
+        StateEquipmentUse = new CustomerEquipmentUse(_settings) { IsSpeedUpButtonEnabled = new ReactiveProperty<bool>(false) };
+        StateEquipmentUse.IsSpeedUpButtonEnabled.Subscribe(OnSpeedUpButtonEnabledChanged).AddTo(this);
+        // The first speed-up button shown anywhere is what the speed-up tutorial waits for.
+        StateEquipmentUse.IsSpeedUpButtonEnabled.Where(e => e).Subscribe(_ => ServiceLocator.Instance.GetService<IVisitDirectorService>().IsTheFirstSpeedupEnabled.Value = true).AddTo(this);
+        SpeedUpButton.SetEquipment(StateEquipmentUse);
+
+        _entityContainer = new EntityContainer(
+            new CustomerAgent(GetComponent<UnityEngine.AI.NavMeshAgent>(), animator),
+            this,
+            State,
+            new AnimatorEntity(animator),
+            StateEquipmentUse,
+            new ComicsBubbleEntity(ComicsBubble),
+            WorldUI,
+            new CustomerTasksEntity(this));
+        // Built after the container, as the executor takes the agent from it.
+        _regularCommandExecutor = new RegularCommandExecutor(this);
+
+        GetBatteryController().SetStamina(Stamina, MaxStamina);
+        Stamina.OnChanged().Subscribe(OnStaminaChanged).AddTo(this);
+
+        _regularCommandExecutor.FinishQueueOffline();
+        _regularCommandExecutor.EnterGym();
+        _regularCommandExecutor.StartCommandsExecutionAndInput();
+    }
 
     /// <summary>
     /// Idle only means an empty command queue, not that no coroutine is running.

@@ -19,6 +19,13 @@ public class RegularCustomerCompetitionSuggester : MonoBehaviour
         _myRegular = GetComponent<RegularCustomer>();
     }
 
+    private void Start()
+    {
+        _state = _myRegular.State;
+        _settings = ServiceLocator.Instance.GetService<ISettingsService>().Load<CustomerSettings>();
+        ServiceLocator.Instance.GetService<ICompetitionsService>().OnRegularNewResult().Subscribe(OnCompetitionLost).AddTo(this);
+    }
+
     /// <summary>
     /// Unscaled time keeps the counters running when the game's time scale changes.
     /// </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Clicks clear the selected regular customer, as in the deselect module.
+/// A click on the floor sends the selected regular customer there.
 /// </summary>
 public class RegularGoToInputModule : IClickable, IInputModule
 {
@@ -32,7 +32,12 @@ public class RegularGoToInputModule : IClickable, IInputModule
         if (_entitySelectionService.SelectedRegularCustomer == null)
             return false;
 
-        _entitySelectionService.SelectedRegularCustomer = null;
+        // The floor is the ground plane at height zero.
+        float enter;
+        if (!new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter))
+            return false;
+
+        _entitySelectionService.SelectedRegularCustomer.RegularCommandExecutor.ReplaceGoTo(ray.GetPoint(enter));
         return true;
     }
 

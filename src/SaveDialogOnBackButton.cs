@@ -25,6 +25,8 @@ public class SaveDialogOnBackButton : MonoBehaviour
 
     private void Start()
     {
+        _cloudSaveService = Singleton<ServiceLocator>.Instance.GetService<CloudLoadSaveService>();
+
         // Back key while the prompt is open closes it. Quitting waits for the save if it is still
         // running.
         Observable.EveryUpdate()
@@ -81,7 +83,6 @@ public class SaveDialogOnBackButton : MonoBehaviour
                  var timeController = Singleton<ServiceLocator>.Instance.GetService<ITimeController>();
                  timeController.Pause(true);
                  _saved = false;
-                 // _cloudSaveService is never assigned in the shown code.
                  _cloudSaveService.PersistToServer(false)
                      .Take(1)
                      .ObserveOnMainThread()

@@ -31,6 +31,10 @@ public class SaveGameV1
         Level = new ReactiveProperty<int>(1);
         Experience = new ReactiveProperty<int>(0);
         Crowns = new ReactiveProperty<int>(0);
+#pragma warning disable 618
+        Prestige = new ReactiveProperty<int>(0);
+        PrestigePool = new ReactiveProperty<float>(0);
+#pragma warning restore 618
         CustomerTier = new ReactiveProperty<int>(0);
         
         TotalSpeedUps = new ReactiveProperty<int>();
@@ -61,8 +65,7 @@ public class SaveGameV1
     public ReactiveProperty<long> Coins { get; private set; }
     public ReactiveProperty<int> Gems { get; private set; }
     /// <summary>
-    /// Prestige and PrestigePool have no default here, so they stay null unless deserialization
-    /// fills them. The version upgrade reads Prestige.
+    /// Kept for saves from v1.0; the version upgrade reads Prestige.
     /// </summary>
     [Obsolete("Remove after v1.1 roll out")]
     public ReactiveProperty<int> Prestige { get; private set; }

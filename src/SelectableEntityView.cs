@@ -1,7 +1,7 @@
 using EntitySelection;
 using UnityEngine;
 
-public class SelectableEntityView : MonoBehaviour, ISelectableEntityView
+public class SelectableEntityView : MonoBehaviour, ISelectableEntityView, IClickable
 {
     IWindowService _windowService;
 

@@ -2,6 +2,7 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using UniRx;
+using Quests;
 
 /// <summary>
 /// Reveals Target once any one of three conditions holds: the trigger quest completes, the player
@@ -26,7 +27,7 @@ public class ShowGameObjectAfterQuest : MonoBehaviour
     {
         var disposables = new CompositeDisposable();
 
-		Singleton<ServiceLocator>.Instance.GetService<IQuestService>().On (QuestEvent.Completed).Subscribe (id => 
+		Singleton<ServiceLocator>.Instance.GetService<IQuestService>().OnQuestCompleted().Subscribe (id => 
 		{
 			if (id == QuestTriggerID)
             {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.TestTools;
 using UnityEngine.SceneManagement;
 
-public class SmokeTests
+public partial class SmokeTests
 {
     const string GAME_SCENE = "_Gym";
 

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DG.Tweening;
 using UnityEngine;
 using UniRx;
 
-public class SoundService : ISoundService
+public class SoundService : ISoundService, IInitializable
 {
     Dictionary<string, AudioClip> _allBgmSounds;
     Dictionary<string, AudioClip> _allSfxSounds;
@@ -24,6 +25,28 @@ public class SoundService : ISoundService
     {
         get { return _sfxVolume; }
         set { _sfxVolume = value; }
+    }
+
+    /// <summary>
+    /// Clips by name from the settings, two background music players for crossfades, and the
+    /// volumes the settings widget saved in PlayerPrefs.
+    /// </summary>
+    public void Init()
+    {
+        _soundSettings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<SoundSettings>();
+        _allBgmSounds = _soundSettings.AllBgm.ToDictionary(sound => sound.Name, sound => sound.SoundFile);
+        _allSfxSounds = _soundSettings.AllSfx.ToDictionary(sound => sound.Name, sound => sound.SoundFile);
+
+        _bgmPlayers = new AudioSource[2];
+        for (int i = 0; i < _bgmPlayers.Length; i++)
+        {
+            _bgmPlayers[i] = UnityEngine.Object.Instantiate(_soundSettings.BgmPlayer).GetComponent<AudioSource>();
+        }
+        _sfxPrefab = _soundSettings.SfxPlayer;
+
+        _bgmVolume = new ReactiveProperty<float>(PlayerPrefs.GetFloat("BgmVolume", 1));
+        _sfxVolume = new ReactiveProperty<float>(PlayerPrefs.GetFloat("SfxVolume", 1));
+        _bgmVolume.Subscribe(OnBgmVolumeChanged);
     }
 
     public void PlayBgm(string name)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Base view for a staff character; subclasses supply the walk target by overriding GetTarget,
 /// which returns null here.
 /// </summary>
-public class StaffMemberView : MonoBehaviour, IStaffMemberView
+public class StaffMemberView : MonoBehaviour, IStaffMemberView, IPhysical
 {
 	[SerializeField]
 	protected Transform Visual;
@@ -44,7 +44,7 @@ public class StaffMemberView : MonoBehaviour, IStaffMemberView
 
 		GameObject modelPrefab;
 		Material modelMaterial;
-		if (Contract.Sex == Sex.Male)
+		if (Contract.Sex == CustomerSex.Male)
 		{
 			modelPrefab = _visitDirectorSettings.MaleModel;
 			// The material arrays are indexed by the StaffType enum value, so each array needs one

@@ -3,7 +3,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TimeController : MonoBehaviour, ITimeController
+public class TimeController : MonoBehaviour, ITimeController, ITickable, ITickableUnscaled
 {
 	/// <summary>
 	/// Index 0 stops time completely, and index 2 (1x) is the default set in Awake.

@@ -4,6 +4,13 @@ using UnityEngine;
 
 public class TournamentButtonShake : ShakyButton
 {
+	private void Start()
+	{
+		var locator = Singleton<ServiceLocator>.Instance;
+		locator.GetService<ITournamentAutoplay>().OnTournamentButtonShake().Subscribe(OnShake).AddTo(this);
+		locator.GetService<IWindowService>().GetWindowStatus(WindowType.Tournament).Subscribe(OnWindowOpenClose).AddTo(this);
+	}
+
 	private void OnShake(Unit unit)
 	{
 		PlayAnim();

@@ -96,6 +96,14 @@ public class UsableEntityView : MonoBehaviour, IUsableEntityView, IClickable, II
 
     #region IUsableEntity
 
+    /// <summary>
+    /// The customer holds the entity until FinishedUsing; its countdown is handed on as TimeLeft.
+    /// </summary>
+    public void StartUsing(ICustomer customer) {
+        _currentCustomer = customer;
+        customer.StateEquipmentUse.UsageCountdown.Subscribe(UpdateTimeLeft).AddTo(_disposables);
+    }
+
     public void FinishedUsing() {
         // -1 tells TimeLeft subscribers the countdown is over before the customer is cleared.
         _timeLeftSubject.OnNext(-1);

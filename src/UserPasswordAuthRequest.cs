@@ -13,6 +13,27 @@ using UnityEngine;
     {
         public bool Success { get; private set; }
         public bool IsNewPlayer { get; private set; }
+
+        private readonly string _username;
+        private readonly string _password;
+
+        public UserPasswordAuthRequest()
+        {
+        }
+
+        /// <summary>
+        /// Keeps the credentials for Execute().
+        /// </summary>
+        public UserPasswordAuthRequest(string username, string password)
+        {
+            _username = username;
+            _password = password;
+        }
+
+        public IObservable<Unit> Execute()
+        {
+            return Execute(_username, _password);
+        }
         
         public IObservable<Unit> Execute(string username, string password)
         {

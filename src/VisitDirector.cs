@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UniRx;
 using Cloud;
+using Random = UnityEngine.Random;
 
 public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILateInitializable
 {
@@ -87,6 +88,8 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 	/// </summary>
 	public void LateInit()
 	{
+		// The gym's usables have started by now, so a use finished while away can be paid.
+		SpawnCustomersFromSaveGame();
 		if (ServiceLocator.Instance.GetService<ILevelXPService>().Level.Value == 1) {
 			SpawnFirstRegular();
 		} else {
@@ -101,7 +104,7 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 		// After a spawn the rate is recomputed before the countdown, because the countdown copies
 		// the new rate.
 		if (_spawnCountdown < 0) {
-			SpawnRegularCustomer();
+			SpawnCustomer((CustomerSex)Random.Range(0, 2), null);
 			UpdateSpawnRate();
 			UpdateSpawnCountdown();
 		}
@@ -132,9 +135,7 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 	{
 		UpdateSpawnRate();
 
-		// Compared against regulars rather than Customers, matching how UpdateSpawnRate counts
-		// free places.
-		if (RegularCustomers.Count < MaxCustomers.Value) {
+		if (Customers.Count < MaxCustomers.Value) {
 			UpdateSpawnCountdown();
 		}
 
@@ -151,7 +152,8 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 		StaminaType staminaType,
 		CharacterVisualData charVisualData = null
 	) {
-		return null;
+		var stamina = _settings.CustomerTiers.First(t => t.Type == staminaType);
+		return SpawnSpecificRegular(Name, sex, stats, stamina, charVisualData, null);
 	}
 
 	/// <summary>
@@ -354,7 +356,7 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 
 	void UpdateSpawnRate()
 	{
-		var availablePositions = MaxCustomers.Value - RegularCustomers.Count;
+		var availablePositions = MaxCustomers.Value - Customers.Count;
 		// No free places: float.MaxValue stops Update from spawning until a despawn or level
 		// change recomputes.
 		if (availablePositions <= 0) {

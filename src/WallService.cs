@@ -14,6 +14,9 @@ public class WallService : IWallService, IInitializable, IDestroyable, IService 
         _gym = Singleton<ServiceLocator>.Instance.GetService<IGymService>();
         _collisionService = Singleton<ServiceLocator>.Instance.GetService<CollisionService>();
         _settings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<WallServiceSettings>();
+        _wallsParent = new GameObject("Walls").transform;
+        // Pillars fade by the camera's direction, so they are decided again after each turn.
+        Singleton<ServiceLocator>.Instance.GetService<RotateInputModule>().OnRotated().Subscribe(OnCameraRotated);
 
         CreateWalls();
     }
@@ -199,7 +202,7 @@ public class WallService : IWallService, IInitializable, IDestroyable, IService 
         new Vector3(-.5f, 0, 0),
     };
 
-    private readonly Transform _wallsParent;
+    private Transform _wallsParent;
 
     private IGymService _gym;
     private CollisionService _collisionService;

@@ -78,6 +78,8 @@ namespace AI {
                         }
                     }
                     if (customerEquipmentUse.Target != null) {
+                        // Leaving for the machine frees the waiting spot taken at check-in.
+                        Singleton<ServiceLocator>.Instance.GetService<IGymService>().Reception.FreeSpot(runner.Owner);
                         var destination = customerEquipmentUse.Target.transform.position;
                         // The target can be taken by someone else while walking, so availability
                         // is checked again on arrival and the search repeats if it is gone.
@@ -357,6 +359,7 @@ namespace AI {
                 }
                 // Reached only when FindFreeFurniture set a Target; if satisfaction ran out to
                 // exactly zero the Target stays null here.
+                Singleton<ServiceLocator>.Instance.GetService<IGymService>().Reception.FreeSpot(runner.Owner);
                 yield return runner.WaitFor(runner.Run(Behaviours.GoTo(runner, equipmentUse.Target.transform.position, 2f)));
                 if (equipmentUse.Target != null && !equipmentUse.Target.IsAvailable) {
                     equipmentUse.Target = null;
@@ -549,6 +552,7 @@ namespace AI {
             var gym = Singleton<ServiceLocator>.Instance.GetService<IGymService>();
             // Checkout reuses the check-in position at reception.
             var checkoutPos = gym.Reception.CheckinPos.position;
+            gym.Reception.FreeSpot(runner.Owner);
             yield return runner.WaitFor(runner.Run(Behaviours.GoTo(runner, checkoutPos, 0.6f)));
             yield return Timing.WaitForSeconds(1f);
             yield return runner.WaitFor(runner.Run(Behaviours.ExitGym(runner)));

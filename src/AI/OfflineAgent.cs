@@ -18,7 +18,7 @@ namespace AI {
     public bool EnabledAgent { get; set; }
     
     public void PassTime(float seconds) {
-      if (!_finalDestination.HasValue && !IsStopped) {
+      if (!_finalDestination.HasValue || IsStopped) {
         return;
       }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MEC;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace AI
 {
@@ -143,6 +144,7 @@ namespace AI
       var comicsBubbleEntity = runner.Container.GetEntity<ComicsBubbleEntity>();
       var container = runner.Container;
       var followTarget = container.GetEntity<FollowTarget>();
+      var exitGym = container.GetEntity<ExitGymEntity>();
       // Each counter step stands for one second, matching the one-second yield below.
       int counter = 0;
       bool displayed = false;
@@ -150,7 +152,7 @@ namespace AI
       var restartTime = staffSettings.PersonalTrainerWaitSeconds 
                         + staffSettings.PersonalTrainerComplainSeconds;
                         
-      while (followTarget.Target == null) {
+      while (followTarget.Target == null && !exitGym.Exit) {
         if (counter > restartTime) {
           counter = 0;
           displayed = false;

@@ -14,6 +14,16 @@ namespace AI {
 
       yield return runner.WaitFor(
         runner.Run(CustomerBehaviours.UseGymEquipment(runner)));
+
+      // A personal trainer assigned to this regular adds bonus XP to the machine's stat.
+      var staff = Singleton<ServiceLocator>.Instance.GetService<IStaffService>();
+      var trainer = staff.GetStaffView<PersonalTrainer>();
+      var regular = (RegularCustomer)runner.Owner;
+      if (trainer != null && staff.GetAssigneeForTrainer() == regular) {
+        var stat = gymEquipment.CompetitionStat;
+        var gain = stat == StatName.Strength ? gymEquipment.StrengthXpChangeOnUse : stat == StatName.Speed ? gymEquipment.SpeedXpChangeOnUse : gymEquipment.BeautyXpChangeOnUse;
+        regular.Stats.AddXpTo(stat, trainer.AddAndShowBonusStatXp(stat, gain));
+      }
     }
 
     /// <summary>

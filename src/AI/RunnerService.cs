@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using MEC;
 using UnityEngine;
 using UnityEngine.Assertions;
+using Object = UnityEngine.Object;
 
 namespace AI
 {
@@ -45,6 +46,10 @@ namespace AI
             handle = offlineRunner.Run(Behaviours.GoTo(
               offlineRunner, command.Position, 0.6f));
             stop = offlineRunner.ExecuteUntil(handle, ref timePassed);
+          }
+          else if (command.Name != "Use") {
+            // Heal and Retire are left queued for the live command executor.
+            break;
           }
           else {
             var evo = command.EntityView;

@@ -1,5 +1,6 @@
 using UniRx;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 namespace AscensionWidget
 {

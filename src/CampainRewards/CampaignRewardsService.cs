@@ -56,11 +56,12 @@ namespace CampainRewards
 
             // Days past the end wrap around: day 22 becomes day 1, and day 45 becomes (44 % 21) +
             // 1 = 3. The start is moved back by currentDay - 1 days so later runs compute the same
-            // day. Claimed flags are not cleared here.
+            // day, and the new cycle starts with nothing claimed.
             if (_currentDay > DaysInCampaign)
             {
                 _currentDay = (_currentDay - 1) % DaysInCampaign + 1;
                 _state.CampaignStart = DateTime.Now - TimeSpan.FromDays(_currentDay - 1);
+                _state.RewardsClaimed = new bool[DaysInCampaign];
                 Debug.LogFormat("#CampaignRewards# Start date reset");
             }
         }
@@ -74,13 +75,13 @@ namespace CampainRewards
 
             if (_currentDay == day)
             {
-                return isClaimed ? RewardState.INactive : RewardState.Active;
+                return isClaimed ? RewardState.Claimed : RewardState.Unclaimed;
             }
             else if (day < _currentDay)
             {
                 // A past day that was never claimed is Missed; a claimed day, past or current, is
-                // INactive.
-                return isClaimed ? RewardState.INactive : RewardState.Missed;
+                // Claimed.
+                return isClaimed ? RewardState.Claimed : RewardState.Missed;
             }
 
             return RewardState.Future;

@@ -1,6 +1,7 @@
 using MVC;
 using UniRx;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace CharacterEditor
 {
@@ -28,6 +29,20 @@ namespace CharacterEditor
             // Registered in Awake so other code can find the editor before Start.
             ServiceLocator.Instance.RegisterService(this, 0);
             EnableDisableEditor(false);
+        }
+
+        private void Start()
+        {
+            _visitDirectorSettings = ServiceLocator.Instance.GetService<ISettingsService>().Load<VisitDirectorSettings>();
+            _isOpen = ServiceLocator.Instance.GetService<IWindowService>().GetWindowStatus(WindowType.CharacterEditor);
+
+            _controller = new CharacterEditorController(ViewPresenter);
+            // Every change of the look is shown on the models at once.
+            _controller.OnVisualChanged.Subscribe(charNameSexVisual =>
+            {
+                _charNameSexVisual = charNameSexVisual;
+                UpdateModelsWithVisual();
+            }).AddTo(this);
         }
 
         private void OnDestroy()

@@ -83,6 +83,8 @@ namespace CharacterEditor
 			}
 		}
 
+		public int SectionCount => Sections.Length;
+
 		public IObservable<Unit> OnSectionRightButtonClicked()
 		{
 			return SectionRightButton.OnClickAsObservable();

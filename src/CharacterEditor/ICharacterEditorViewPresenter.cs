@@ -12,6 +12,7 @@ namespace CharacterEditor
         /// Shows one section of the editor by index.
         /// </summary>
         void SetVisibleSection( int index );
+        int SectionCount { get; }
         IObservable<Unit> OnSectionRightButtonClicked();
         IObservable<Unit> OnSectionLeftButtonClicked();
 

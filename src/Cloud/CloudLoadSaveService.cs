@@ -9,7 +9,7 @@ using WanzyeeStudio.Json;
 
 namespace Cloud
 {
-    public class CloudLoadSaveService : ICloudLoadSaveService, ITickableUnscaled, IInitializable, IAppPause
+    public class CloudLoadSaveService : ICloudLoadSaveService, ITickableUnscaled, IInitializable, IAppPause, IDestroyable
     {
         private PlayerCloudData _playerCloudData;
         private List<IRequest> _events;
@@ -36,6 +36,15 @@ namespace Cloud
         public void Init()
         {
             RunAutosave();
+        }
+
+        /// <summary>
+        /// The autosave belongs to this game: it ends with it (a login to another account starts
+        /// a new one).
+        /// </summary>
+        public void Destroy()
+        {
+            Timing.KillCoroutines(_autosaveCoroutine);
         }
 
         public void OnAppPause(bool pauseStatus)
@@ -121,6 +130,7 @@ namespace Cloud
             AddRequest(new GetNameDBRequest());
             AddRequest(new GetFeaturesRequest(buildSettings));
             AddRequest(new ForceFeaturesRequest());
+            AddRequest(new GooglePlayBuyGoodsRequest());
         }
 
         private void AddRequest(IRequest e)

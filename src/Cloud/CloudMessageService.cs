@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Cloud
 {
-    public class CloudMessageService : ICloudMessageService
+    public class CloudMessageService : ICloudMessageService, IInitializable, IDestroyable
     {
         private readonly Dictionary<string, Action<ScriptMessage>> _callbacks;
 

@@ -12,6 +12,19 @@ namespace EntitySelection
         private readonly Subject<string> _timeLeftSubject;
         private readonly CompositeDisposable _disposables;
 
+        public EntityModel(IEntityView entityView)
+        {
+            _entityView = entityView;
+            _timeLeftSubject = new Subject<string>();
+            _disposables = new CompositeDisposable();
+
+            // Only usable entities count down while in use.
+            if (_entityView.UsableEntityView != null)
+            {
+                _entityView.UsableEntityView.TimeLeft.Subscribe(OnEquipmentTimeUseChanged).AddTo(_disposables);
+            }
+        }
+
         public PhysicalEntity Entity
         {
             get

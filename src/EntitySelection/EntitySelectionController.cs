@@ -81,6 +81,23 @@ namespace EntitySelection
             viewPresenter.SetName(purchasable.GetName().ToUpper());
         }
 
+        private void PopulateDataForEquipment(IEquipmentViewPresenter viewPresenter, EntityModel model)
+        {
+            model.TimeLeft.Subscribe(viewPresenter.SetTimeUse).AddTo(_disposables);
+
+            var equipment = (Equipment) model.Entity;
+            var stamina = equipment.Usable.StaminaChange;
+            // Restored stamina gets a leading plus, spent stamina already carries its minus.
+            var staminaText = stamina.Value > 0 ? string.Format("+{0}", stamina.Value) : stamina.Value.ToString();
+            viewPresenter.SetStamina(staminaText, stamina.Type.GetTierColor());
+
+            var gymEquipment = equipment as GymEquipment;
+            if (gymEquipment != null)
+            {
+                viewPresenter.SetStat(_iconSettings.GetStatSprite(gymEquipment.CompetitionStat), gymEquipment.CompetitionStat.ToString().ToUpper());
+            }
+        }
+
         private void PopulateDataForGymEquipment(GymEquipment gymEquipment)
         {
             _equipmentViewPresenter.SetCoinReward(gymEquipment.CoinRewardOnUse.ToString());

@@ -95,7 +95,7 @@ namespace EntitySelection
                     var staffView = _selectedEntityView.StaffMemberView;
                     StaffSelectionController.Select(staffView != null ? new StaffModel(staffView) : null);
 
-                    _cameraTrackingService.Track(_selectedEntityView.gameObject);
+                    _cameraTrackingService.Track(_selectedEntityView.gameObject, false);
 
                     // Opens the selection panel after the camera starts tracking.
                     IsOpen.Value = true;
@@ -119,6 +119,20 @@ namespace EntitySelection
                     }
                 }
             }
+        }
+
+        public void LateInit()
+        {
+            _cameraTrackingService = Singleton<ServiceLocator>.Instance.GetService<ICameraTrackingService>();
+            _windowService = Singleton<ServiceLocator>.Instance.GetService<IWindowService>();
+            _gymService = Singleton<ServiceLocator>.Instance.GetService<IGymService>();
+            _disposables = new CompositeDisposable();
+
+            IsOpen = _windowService.GetWindowStatus(WindowType.EntitySelect);
+            IsRegularSelectionOpen = _windowService.GetWindowStatus(WindowType.RegularSelect);
+
+            IsOpen.Subscribe(OnSelectionClosed).AddTo(_disposables);
+            IsRegularSelectionOpen.Subscribe(OnRegularSelectionClosed).AddTo(_disposables);
         }
 
         public void TickUnscaled(float deltaTime)

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UniRx;
 using EntitySelection;
+using MVC;
 
 namespace EntitySelection
 {

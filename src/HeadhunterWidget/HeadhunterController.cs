@@ -104,8 +104,8 @@ namespace HeadhunterWidget
             _staffService.AwardedContracts.ObserveCountChanged()
                 .Subscribe(_ => UpdateContracts())
                 .AddTo(_viewPresenter);
-            // StartWith with no argument emits the default level first, so OnLevelChanged runs
-            // once before any real level arrives.
+            // StartWith with no argument adds no value; the level property itself replays the
+            // current level on subscribe, so OnLevelChanged runs once at once.
             _levelXP.Level.StartWith().Subscribe(OnLevelChanged)
                 .AddTo(_viewPresenter);
             _viewPresenter.OnCloseButtonClicked().Subscribe(_ => IsOpen.Value = false)
@@ -486,7 +486,7 @@ namespace HeadhunterWidget
             _nameService.ReserveName(name);
             var item = CharacterVisualData.GenerateNewCharacterVisualData(false, sex, true);
             item.BodyShape = BodyShapes.Normal;
-            if (staffType == StaffType.Waiter || staffType == StaffType.Janitor)
+            if (staffType == StaffType.Barista || staffType == StaffType.Janitor)
             {
                 item.UsesApronOutfit = true;
             }

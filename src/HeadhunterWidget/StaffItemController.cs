@@ -178,14 +178,14 @@ namespace HeadhunterWidget
         private string GetAdjustedDescription(StaffHireOptions staffHireOptions, string description)
         {
             // The value is shown larger on a second line; the suffix added below depends on the
-            // staff type. For example, Value 5 for an accountant ends as "5%".
+            // staff type. For example, Value 5 for a barista ends as "5%".
             var adjustedDescription = $"<size=44>{description.ToUpper()}{System.Environment.NewLine}</size><size=60>{staffHireOptions.Value}";
             if (staffHireOptions.Type == StaffType.Janitor)
             {
                 // The janitor value is shown with "00%" appended, so a value of 1 reads as "100%".
                 adjustedDescription += "00%";
             }
-            else if (staffHireOptions.Type == StaffType.Accountant)
+            else if (staffHireOptions.Type == StaffType.Barista)
             {
                 adjustedDescription += "%";
             }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace MaxCustomersWidget
 {
-    public class MaxCustomersWidgetViewPresenter : BaseViewPresenter
+    public class MaxCustomersWidgetViewPresenter : BaseViewPresenter, IMaxCustomersWidgetViewPresenter
     {
         [SerializeField] private Text MaxCustomersText;
 

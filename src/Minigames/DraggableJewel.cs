@@ -4,7 +4,7 @@ namespace Minigames
 {
     public class DraggableJewel : MonoBehaviour, IDraggable
     {
-        [HideInInspector]
+        [field: HideInInspector]
         public bool WasInitialized { get; private set; }
 
         public JewelColor JewelColor;

@@ -22,7 +22,7 @@ namespace Minigames
         protected Competition _currentCompetition;
          
         protected int _score;
-        protected ReactiveProperty<int> _attemptsLeft;
+        protected ReactiveProperty<int> _attemptsLeft = new ReactiveProperty<int>();
         
         public virtual void StartMinigame(Competition competition)
         {

@@ -5,6 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using DialogBox;
+using UniRx;
 
 namespace Minigames
 {
@@ -50,6 +51,16 @@ namespace Minigames
         private const float GRID_WIDTH = 7.75f;
         private const float GRID_HEIGHT = 7.25f;
         
+        private void Start()
+        {
+            _minigameSettings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<MinigameBeautySettings>();
+            SetHint(_minigameSettings);
+            _toDestroy = new List<ReplaceableJewel>();
+            _attemptsLeft.Subscribe(SetTryTxt).AddTo(this);
+            gameObject.SetActive(false);
+            HidePointsPopup();
+        }
+
         /// <summary>
         /// Unscaled time is used because the service pauses game time while a minigame runs; scaled
         /// time would stop the end timer.

@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
+using System.Linq;
+using UniRx;
 
 namespace Minigames
 {
@@ -28,6 +30,17 @@ namespace Minigames
         private bool _gameStarted;
         private Tween _pointerTween;
         private Vector3 _initPointerPosition;
+
+        private void Start()
+        {
+            _minigameSettings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<MinigameStrengthSettings>();
+            SetHint(_minigameSettings);
+            _keyPoints = CheckPoints.Select(point => point.position.y).ToArray();
+            _initPointerPosition = Pointer.localPosition;
+            _attemptsLeft.Subscribe(SetTriesLeftText).AddTo(this);
+            gameObject.SetActive(false);
+            HidePointsPopup();
+        }
 
         private void Update()
         {

@@ -84,6 +84,25 @@ namespace Minigames
             ServiceLocator.Instance.RegisterService<IMinigamesService>(this);
         }
 
+        private void Start()
+        {
+            _timeController = ServiceLocator.Instance.GetService<ITimeController>();
+            _inputReceiver = ServiceLocator.Instance.GetService<IInputReceiver>();
+            _visitDirectorService = ServiceLocator.Instance.GetService<IVisitDirectorService>();
+            _cameraHolder = Camera.main.transform.parent.gameObject;
+
+            _allMinigames = new System.Collections.Generic.Dictionary<StatName, MinigameObject>
+            {
+                { StatName.Strength, new MinigameObject { MinigameController = MinigameStrength, RoomHolder = CompetitionRoomHolder } },
+                { StatName.Speed, new MinigameObject { MinigameController = MinigameSpeed, RoomHolder = CompetitionRoomHolder } },
+                { StatName.Beauty, new MinigameObject { MinigameController = MinigameBeauty, RoomHolder = CompetitionRoomHolder } }
+            };
+
+            DisableMinigameCameras();
+            IsOpen = ServiceLocator.Instance.GetService<IWindowService>().GetWindowStatus(WindowType.Minigame);
+            IsOpen.Subscribe(OnOpenStateChanged).AddTo(this);
+        }
+
         private void CreateRegularInCompetitionRoom(StatName statName, 
             string regularName, Transform roomHolder)
         {

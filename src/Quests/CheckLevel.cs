@@ -7,7 +7,7 @@ namespace Quests {
   internal class CheckLevel : CheckValue<int> {
 
     public override IObservable<bool> OnCheckChanged(string id) {
-      var levelXP = Singleton<ServiceLocator>.Instance.GetService<LevelXP>();
+      var levelXP = Singleton<ServiceLocator>.Instance.GetService<ILevelXPService>();
       var checkFunc = new System.Func<bool>(() =>
         Operator.Compare(levelXP.Level.Value, Value));
 

@@ -12,8 +12,8 @@ namespace Quests {
 
     public override IObservable<bool> OnCheckChanged(string id) {
       var windowService = Singleton<ServiceLocator>.Instance.GetService<IWindowService>();
-      // None means the check is about the window itself, not a shop section.
-      if (ShopSectionType == ShopWidget.ShopSection.None) {
+      // Any means the check is about the window itself, not a shop section.
+      if (ShopSectionType == ShopWidget.ShopSection.Any) {
         return windowService.GetWindowStatus(Type)
           .Select(status => status ^ CheckIfClosedInstead)
           .DelayFrame(1);

@@ -9,7 +9,7 @@ namespace Quests
 	{
 		public override IObservable<bool> OnCheckChanged(string id)
 		{
-			var levelXP = ServiceLocator.Instance.GetService<LevelXP>();
+			var levelXP = ServiceLocator.Instance.GetService<ILevelXPService>();
 			// The level at subscription is the baseline; only a later level-up completes the
 			// check.
 			int startLevel = levelXP.Level.Value;

@@ -45,6 +45,32 @@ namespace Quests
 				_equipementDisposable.Dispose();
 			}
 		}
+		/// <summary>
+		/// Counts the uses of one randomly chosen kind of equipment, kept in quest state; equipment
+		/// placed or removed later is followed by subscribing again.
+		/// </summary>
+		public override IObservable<bool> OnCheckChanged(string id)
+		{
+			Dispose();
+			_state = ServiceLocator.Instance.GetService<QuestService>().GetQuestState<State>(id);
+			_onProgress = new Subject<int>();
+			_lifecycleDisposable = new CompositeDisposable();
+			_equipementDisposable = new CompositeDisposable();
+
+			SelectGymEquipment();
+			SubscribeToEquipmentUse();
+
+			ServiceLocator.Instance.GetService<IGymService>().AllEntities
+				.ObserveCountChanged()
+				.Subscribe(_ => SubscribeToEquipmentUse())
+				.AddTo(_lifecycleDisposable);
+			_state.EquipmentUsedAccumulator
+				.Subscribe(count => _onProgress.OnNext(count))
+				.AddTo(_lifecycleDisposable);
+
+			return _state.EquipmentUsedAccumulator.Select(count => count >= GetTargetProgress());
+		}
+
 		public IObservable<string> OnDescriptionChange(string description)
 		{
 		    // The current count is emitted first so the text shows progress immediately.
@@ -67,7 +93,7 @@ namespace Quests
 				.ForEach(e =>
 				{
 					_equipementDisposable.Add(
-						e.ObservePlayerUse()
+						e.OnUsed()
 						.Subscribe(_ => _state.EquipmentUsedAccumulator.Value += 1));
 				});
 		}

@@ -65,12 +65,29 @@ namespace Quests
         }
 
         #region IService
+        public void Init()
+        {
+            var locator = Singleton<ServiceLocator>.Instance;
+            _playerCloudData = locator.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData();
+            _settingsService = locator.GetService<ISettingsService>();
+            _levelXP = locator.GetService<ILevelXPService>();
+            _analytics = locator.GetService<IAnalyticsService>();
+            _questSettings = _settingsService.Load<QuestsSettings>();
+        }
+
         /// <summary>
         /// Applies offline time, then either starts a new day or resumes listening to the tasks of
         /// the current one.
         /// </summary>
         public void LateInit()
         {
+            // The first day starts on the level-up that unlocks the dailies (the countdown of a
+            // day never started is 0), before the tasks widget rebuilds its rows for the new level.
+            _levelXP.Level.Skip(1)
+                .Where(_ => AreDailiesAvailable() && State.DailyTasksResetCountdown.Value <= 0d)
+                .Subscribe(_ => ResetDailies())
+                .AddTo(_disposables);
+
             // Below the unlock level neither the countdown nor any task subscription is touched,
             // and the offline time is not deducted.
             if (!AreDailiesAvailable())

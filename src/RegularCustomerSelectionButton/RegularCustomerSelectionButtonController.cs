@@ -109,7 +109,7 @@ namespace RegularCustomerSelectionButton
         /// </summary>
         private void UpdateHighlight(bool isIdle, IRegularSlotViewPresenter regularSlotViewPresenter, System.Collections.Generic.List<ICustomerModel> regulars, IDotHighlightService dotHighlightService)
         {
-            dotHighlightService.SetHighlight(regularSlotViewPresenter.HighlightDot, isIdle ? DotHighlightState.Hidden : DotHighlightState.NotSeen);
+            dotHighlightService.SetHighlight(regularSlotViewPresenter.HighlightDot, isIdle ? DotHighlightState.NotSeen : DotHighlightState.Unavailable);
 
             if (isIdle)
             {

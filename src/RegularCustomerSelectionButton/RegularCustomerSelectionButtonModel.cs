@@ -19,6 +19,20 @@ namespace RegularCustomerSelectionButton
         private readonly IVisitDirectorService _visitDirectorService;
         private readonly EntitySelection.IEntitySelectionService _selectionService;
 
+        public RegularCustomerSelectionButtonModel()
+        {
+            _visitDirectorService = Singleton<ServiceLocator>.Instance.GetService<IVisitDirectorService>();
+            _selectionService = Singleton<ServiceLocator>.Instance.GetService<EntitySelection.IEntitySelectionService>();
+            _onRegularsChangedSubject = new Subject<Unit>();
+            _disposables = new CompositeDisposable();
+
+            UpdateRegularModels();
+            // Hiring or retiring a regular rebuilds the list.
+            _visitDirectorService.RegularCustomers.ObserveCountChanged()
+                .Subscribe(_ => UpdateRegularModels())
+                .AddTo(_disposables);
+        }
+
         public void RegularSelected(ICustomerModel regularModel)
         {
             // Only works for models built as CustomerModel; any other ICustomerModel throws on

@@ -16,10 +16,16 @@ namespace RegularCustomerSelectionWidget
         [SerializeField] private Text Name;
         [SerializeField] private Button ViewBioButton;
         [SerializeField] private Button CloseButton;
+        [SerializeField] private Button GymButton;
 
         public IObservable<Unit> OnViewBioButtonClicked => ViewBioButton.OnClickAsObservable();
 
         public IObservable<Unit> OnCloseButtonClicked => CloseButton.OnClickAsObservable();
+
+        public IObservable<Unit> OnGymButtonClicked()
+        {
+            return GymButton.OnClickAsObservable();
+        }
 
         public void SetName(string text)
         {

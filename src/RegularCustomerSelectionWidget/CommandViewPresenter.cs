@@ -36,5 +36,13 @@ namespace RegularCustomerSelectionWidget
         {
             Image.color = color;
         }
+
+        public void IsCancelButtonEnabled(bool enabled)
+        {
+            if (CancelCommandButton != null)
+            {
+                CancelCommandButton.interactable = enabled;
+            }
+        }
     }
 }

@@ -11,6 +11,7 @@ namespace RegularCustomerSelectionWidget
     {
         IObservable<Unit> OnViewBioButtonClicked { get; }
         IObservable<Unit> OnCloseButtonClicked { get; }
+        IObservable<Unit> OnGymButtonClicked();
         void SetPortrait(Sprite sprite);
         void SetName(string text);
     }

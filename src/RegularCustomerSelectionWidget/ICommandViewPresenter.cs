@@ -16,5 +16,6 @@ namespace RegularCustomerSelectionWidget
         /// </summary>
         void SetData(string text, Sprite image = null);
         void SetIconColor(Color color);
+        void IsCancelButtonEnabled(bool enabled);
     }
 }

@@ -13,5 +13,9 @@ namespace RegularCustomerSelectionWidget
         /// The index matches the position in the model Commands list.
         /// </summary>
         ICommandViewPresenter GetCommandViewPresenterAt(int index);
+        /// <summary>
+        /// Empties every command row.
+        /// </summary>
+        void ResetList();
     }
 }

@@ -11,6 +11,7 @@ namespace RegularCustomerSelectionWidget
     /// </summary>
     public interface IRegularCustomerModel : IDisposable
     {
+        RegularCustomer RegularCustomer { get; }
         string Name { get; }
         IObservable<Sprite> Portrait { get; }
         IObservable<RegularStats> Stats { get; }

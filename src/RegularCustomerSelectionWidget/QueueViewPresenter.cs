@@ -40,5 +40,13 @@ namespace RegularCustomerSelectionWidget
         {
             return CommandViewPresenters[index];
         }
+
+        public void ResetList()
+        {
+            foreach (var commandViewPresenter in CommandViewPresenters)
+            {
+                commandViewPresenter.SetData(string.Empty);
+            }
+        }
     }
 }

@@ -18,6 +18,19 @@ namespace RegularCustomerSelectionWidget
         private readonly IEntitySelectionService _selectionService;
         private readonly IPhotoStudioService _photoStudio;
 
+        public RegularCustomerModel(RegularCustomer regularCustomer)
+        {
+            _regularCustomer = regularCustomer;
+            _disposables = new CompositeDisposable();
+            _commandsListChangedSubject = new Subject<Unit>();
+            _selectionService = Singleton<ServiceLocator>.Instance.GetService<IEntitySelectionService>();
+            _photoStudio = Singleton<ServiceLocator>.Instance.GetService<IPhotoStudioService>();
+
+            UpdateList();
+            // Enqueued, popped and cancelled commands rebuild the list.
+            _regularCustomer.Commands.ObserveCountChanged().Subscribe(_ => UpdateList()).AddTo(_disposables);
+        }
+
         public RegularCustomer RegularCustomer
         {
             get { return _regularCustomer; }

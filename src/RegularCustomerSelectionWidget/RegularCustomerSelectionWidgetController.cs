@@ -84,8 +84,8 @@ namespace RegularCustomerSelectionWidget
                     _baseInfoPresenter.SetPortrait(sprite);
                     _gymProfile.GymPortrait.Value = sprite;
                 }).AddTo(_disposables);
-                _baseInfoPresenter.OnCloseButtonClicked().Subscribe(_ => { regularCustomerModel.Deselect(); }).AddTo(_disposables);
-                _baseInfoPresenter.SetNameText(regularCustomerModel.Name);
+                _baseInfoPresenter.OnCloseButtonClicked.Subscribe(_ => { regularCustomerModel.Deselect(); }).AddTo(_disposables);
+                _baseInfoPresenter.SetName(regularCustomerModel.Name);
 
                 regularCustomerModel.Stats.Subscribe(stats =>
                 {
@@ -115,7 +115,7 @@ namespace RegularCustomerSelectionWidget
 
                 }).AddTo(_disposables);
                 _baseInfoPresenter.OnGymButtonClicked().Subscribe(_ => { MoveToGym(regularCustomerModel); }).AddTo(_disposables);
-                _baseInfoPresenter.OnSendHomeButtonClicked().Subscribe(_ =>
+                _infoPanelViewPresenter.OnRetireButtonClicked().Subscribe(_ =>
                 {
                     ConfirmationDialogBoxController.ShowPopup("SEND HOME", "Are you sure?", delegate
                     {
@@ -130,14 +130,18 @@ namespace RegularCustomerSelectionWidget
                 // still the current one.
                 int closedSubscription = _subscriptionCounter;
                 CustomerTask prevTask = null;
+                int taskIndex = 0;
                 foreach (CustomerTask playerTask in regularCustomerModel.Tasks)
                 {
-                    PlayerTaskViewPresenter playerTaskView = new PlayerTaskViewPresenter();
-                    playerTaskView.SetActive(true);
-                    playerTaskView.SetIcon(playerTask.Icon);
-                    playerTaskView.SetIconColor(playerTask.IconColor);
+                    PlayerTaskViewPresenter playerTaskView = _infoPanelViewPresenter.GetPlayerTaskViewPresenterAt(taskIndex++);
+                    playerTaskView.gameObject.SetActive(true);
+                    // Equipment tasks show their stat icon, furniture tasks their flavour.
+                    UseEquipmentTask equipmentTask = playerTask as UseEquipmentTask;
+                    UseFurnitureTask furnitureTask = playerTask as UseFurnitureTask;
+                    playerTaskView.SetIcon(equipmentTask != null ? equipmentTask.EquipmentStat : (StatName?) null);
+                    playerTaskView.SetTaskType(furnitureTask != null ? furnitureTask.FurnitureFlavour.ToString().ToUpper() : string.Empty);
 
-                    playerTask.PlayerUsed.Subscribe(used =>
+                    playerTask.Used.Subscribe(used =>
                     {
                         playerTaskView.SetStaminaText(string.Format("{0}/{1}", used, playerTask.Target));
                         playerTaskView.SetCheckmarkVisible(used == playerTask.Target);
@@ -151,7 +155,7 @@ namespace RegularCustomerSelectionWidget
                         // Copied into a local so the lambda captures this task, not the loop
                         // variable that changes on the next pass.
                         CustomerTask previousTask = prevTask;
-                        previousTask.PlayerUsed.Where(x => x == previousTask.Target).Take(1).Subscribe((x) =>
+                        previousTask.Used.Where(x => x == previousTask.Target).Take(1).Subscribe((x) =>
                         {
                             playerTaskView.SetArrowMarkVisible(regularCustomerModel.IsCurrentTask(playerTask));
                         }).AddTo(_disposables);
@@ -162,7 +166,7 @@ namespace RegularCustomerSelectionWidget
                     prevTask = playerTask;
                 }
 
-                _queueViewPresenter.ClearList();
+                _queueViewPresenter.ResetList();
 
                 // Command bindings live in their own container so each rebuild can drop them
                 // without touching the other bindings.
@@ -180,13 +184,13 @@ namespace RegularCustomerSelectionWidget
                         // list holds each wrapper once.
                         int index = regularCustomerModel.Commands.IndexOf(cmd);
 
-                        ICommandViewPresenter viewPresenter = _queueViewPresenter.AddCommandViewPresenter();
+                        ICommandViewPresenter viewPresenter = _queueViewPresenter.GetCommandViewPresenterAt(index);
                         // The first command cannot be cancelled; only queued commands after it get
                         // an enabled cancel button.
                         viewPresenter.IsCancelButtonEnabled(index > 0);
-                        viewPresenter.OnCancelButtonClicked().Subscribe(_ => regularCustomerModel.CancelCommand(index)).AddTo(commandsDisposable);
+                        viewPresenter.OnCancelCommandButtonClicked.Subscribe(_ => regularCustomerModel.CancelCommand(index)).AddTo(commandsDisposable);
 
-                        cmd.GetTimeUntilComplete().Subscribe(timeleft =>
+                        cmd.GetUseTime(index == 0).Subscribe(timeleft =>
                         {
                             if (closedSubscription != _subscriptionCounter)
                             {
@@ -211,10 +215,10 @@ namespace RegularCustomerSelectionWidget
         {
             _analytics.TrackGymAssign(regularCustomerModel.Name);
             _gymProfile.GymStats.Value = regularCustomerModel.RegularCustomer.Stats;
-            regularCustomerModel.RegularCustomer.MarkForRetire();
+            regularCustomerModel.Retire();
             _gymProfile.GymCustomerSex.Value = regularCustomerModel.RegularCustomer.CustomerSex;
             _gymProfile.GymVipLevel.Value = 0;
-            _gymProfile.GymSkinColor.Value = regularCustomerModel.RegularCustomer.State.CharacterVisualData.SkinColor;
+            _gymProfile.GymSkinColor.Value = regularCustomerModel.RegularCustomer.State.CharacterVisualData.SkinValue;
             _gymProfile.GymHairColor.Value = regularCustomerModel.RegularCustomer.State.CharacterVisualData.HairColor;
 
             // Hair style, glasses, hat, outfit, scar and eyebrows are copied only for
@@ -223,13 +227,13 @@ namespace RegularCustomerSelectionWidget
             {
                 CharacterVisualData charVisualData = regularCustomerModel.RegularCustomer.State.CharacterVisualData;
 
-                _gymProfile.GymHairStyle.Value = charVisualData.HairStyle;
+                _gymProfile.GymHairStyle.Value = charVisualData.HairIndex;
 
                 _gymProfile.GymGlasses.Value = charVisualData.Glasses;
 
                 _gymProfile.GymHat.Value = charVisualData.Hat;
 
-                _gymProfile.GymOutfit.Value = charVisualData.Clothes;
+                _gymProfile.GymOutfit.Value = charVisualData.ClothesColor;
 
                 _gymProfile.GymScar.Value = charVisualData.Scar;
 

@@ -102,9 +102,14 @@ namespace RegularShopWidget
         {
             var visitDirectorSettings = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>().Load<VisitDirectorSettings>();
 
+            // Cards are pooled views, so the bindings of the previous fill are dropped first.
+            _disposables.Clear();
+            _viewPresenter.DisableAllItemViewPresenters();
+
             foreach (RegularShopModel model in _models)
             {
-                IRegularItemViewPresenter optionViewPresenter = _viewPresenter.AddRegularViewPresenter();
+                IRegularItemViewPresenter optionViewPresenter = _viewPresenter.GetRegularItemViewPresenterAt(_models.IndexOf(model));
+                optionViewPresenter.SetActive(true);
                 // The card at index 0 follows the AllowRetireFirstRegularLevel rule instead of the
                 // level lock.
                 bool isFirstRegular = _models.IndexOf(model) == 0;
@@ -129,7 +134,7 @@ namespace RegularShopWidget
                 }
 
                 optionViewPresenter.SetCostIcon(_coinService.Icon, false);
-                _coinService.Balance.Subscribe(coins =>
+                _coinService.Coins.Subscribe(coins =>
                 {
                     var hasMoney = model.Cost <= coins;
                     optionViewPresenter.SetHasCurrency(hasMoney, false);
@@ -196,8 +201,6 @@ namespace RegularShopWidget
             }
 
             _analytics.TrackRegularCustomerPurchase(model.Stars);
-            // LoadRegulars adds cards for every model again, so each purchase appends a full new
-            // set of cards and bindings.
             LoadRegulars();
         }
 
@@ -212,11 +215,13 @@ namespace RegularShopWidget
 
             Action<CharacterNameSexAndVisual> spawnRegular = (charNameSexAndVisual) =>
             {
-                _visitDirector.SpawnSpecificRegular(charNameSexAndVisual.Name, charNameSexAndVisual.Sex, stats, new RegularMetaData()
+                var regular = _visitDirector.SpawnSpecificRegular(charNameSexAndVisual.Name, charNameSexAndVisual.Sex, stats, new RegularMetaData()
                 {
                     ID = model.ID,
                     Stars = model.Stars
                 }, _ascensionService.GetCustomerStamina(0).Type, charNameSexAndVisual.VisualData);
+                // Shop ID "1" is the regular the player made in the character editor.
+                regular.State.IsPlayerCreated = model.ID == "1";
             };
 
             if (model.ID == "1")

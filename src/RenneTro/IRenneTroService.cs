@@ -5,7 +5,7 @@ namespace RenneTro
     /// <summary>
     /// Tracks gym cleanliness, supplies and their recharge; ticked with scaled time.
     /// </summary>
-    public interface IRenneTroService : IService, IInitializable, ITickable
+    public interface IRenneTroService : IService, IInitializable, ITickable, IDestroyable
     {
         void CleanGym();
 

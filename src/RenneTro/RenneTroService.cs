@@ -35,6 +35,25 @@ namespace RenneTro {
         public IObservable<Unit> OnGymCleaned() => _cleaningSubject;
 
         /// <summary>
+        /// Reads the settings and the saved state, then takes off the cleanliness lost while the
+        /// game was off, one percent per CleanlinessDeteriorationOfflinePerSec seconds.
+        /// </summary>
+        public void Init() {
+            var locator = ServiceLocator.Instance;
+            _settings = locator.GetService<ISettingsService>().Load<RenneTroSettings>();
+            var playerData = locator.GetService<ICloudLoadSaveService>().GetPlayerData();
+            _state = playerData.SaveGame.RenneTroServiceState;
+            _staffService = locator.GetService<IStaffService>();
+            _analytics = locator.GetService<IAnalyticsService>();
+            _cleaningSubject = new Subject<Unit>();
+            _disposables = new CompositeDisposable();
+            _cleaningSuppliesRechargePerSeconds = 3600f / _settings.CleaningSuppliesRechargePerHour;
+
+            var offlineSteps = Mathf.FloorToInt((float)playerData.SecondsPassedSinceSave / _settings.CleanlinessDeteriorationOfflinePerSec);
+            GymCleanliness.Value = Mathf.Max(0, GymCleanliness.Value - offlineSteps * 0.01f);
+        }
+
+        /// <summary>
         /// Time does not count toward dirt while the janitor is cleaning: the delta is added and
         /// then taken away again.
         /// </summary>
@@ -83,6 +102,7 @@ namespace RenneTro {
                 CleaningSuppliesRechargeTimer.Value = _cleaningSuppliesRechargePerSeconds;
             }
             CleaningSupplies.Value--;
+            _cleaningSubject.OnNext(Unit.Default);
         }
 
         /// <summary>

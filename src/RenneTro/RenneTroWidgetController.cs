@@ -67,7 +67,7 @@ namespace RenneTro {
               // The purchase service calls PurchaseCleaningSupplies as its completion callback;
               // the gem price is the second argument.
               Singleton<ServiceLocator>.Instance .GetService<IPurchaseService> () .Purchase (0, gemPrice, PurchaseCleaningSupplies,
-                                                                                             purchaseFrom: "other", itemPurchased: "cleaningSupply", sourceOFPurchase: "dirtWidget");
+                                                                                             itemType: "other", itemGUID: "cleaningSupply", fromWindow: "dirtWidget");
             });
           }
         })

@@ -80,6 +80,11 @@ namespace RoomEditor
             _groundPlane = new Plane(Vector3.up, Vector3.zero);
             _collisionService = Singleton<ServiceLocator>.Instance.GetService<CollisionService>();
             _highlightService = Singleton<ServiceLocator>.Instance.GetService<IHighlightService>();
+
+            // The edited entities beside the workspace answer its events.
+            WorkspaceEntities entities = GetComponent<WorkspaceEntities>();
+            EntityAddedEvent.AddListener(entities.AddEntity);
+            EntityRemoveEvent.AddListener(entities.RemoveEntity);
         }
 
         private void Update()

@@ -5,7 +5,7 @@ namespace RushHour
     /// <summary>
     /// Driven by the scaled tick, so the rush timers follow the game time scale.
     /// </summary>
-    public interface IRushHourService : IService, IInitializable, ITickable
+    public interface IRushHourService : IService, IInitializable, ITickable, IDestroyable
     {
         ReactiveProperty<bool> IsRushHour { get; }
         /// <summary>

@@ -41,6 +41,24 @@ namespace RushHour
             _subjectShowHideWidget = new Subject<bool>();
         }
 
+        /// <summary>
+        /// Reads the settings and the saved state, keeps IsRushHour in step with the time left,
+        /// then catches up the time the game was off.
+        /// </summary>
+        public void Init()
+        {
+            var locator = ServiceLocator.Instance;
+            _rushHourSettings = locator.GetService<ISettingsService>().Load<RushHourSettings>();
+            var playerData = locator.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData();
+            _state = playerData.SaveGame.RushHourState;
+            _staff = locator.GetService<IStaffService>();
+            _analytics = locator.GetService<IAnalyticsService>();
+
+            RushTimeLeft.Subscribe(OnRushTimeLeftChanged).AddTo(_disposables);
+
+            CalculateOfflineChanges((float)playerData.SecondsPassedSinceSave);
+        }
+
         public void Tick(float deltaTime)
         {
             UpdateRushHourTimeLeft(deltaTime);

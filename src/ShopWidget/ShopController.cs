@@ -112,9 +112,8 @@ namespace ShopWidget
         private void SetItemsAsSeen()
         {
             var itemNames = new List<string>();
-            // The upper bound is excluded, so the highest displayed item is not marked; after a
-            // reset the loop does not run.
-            for (int i = _seenItemsLowerBound; i < _seenItemsUpperBound; i++) 
+            // Both bounds are included; after a reset the loop does not run.
+            for (int i = _seenItemsLowerBound; i <= _seenItemsUpperBound; i++) 
             {
                 IPurchasable item = _sectionControllers[_currentShopSection.Value].GetItemAt(i);
                 if (item == null) 

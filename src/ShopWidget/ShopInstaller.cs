@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using MVC;
-using ShopWidget.Sections;
+using Sections;
 using UnityEngine;
 
 namespace ShopWidget

@@ -45,7 +45,7 @@ namespace ShopWidget
 			_levelXP = Singleton<ServiceLocator>.Instance.GetService<ILevelXPService>();
 			_gymService = Singleton<ServiceLocator>.Instance.GetService<IGymService>();
 
-			_playerCloudData = Singleton<ServiceLocator>.Instance.GetService<PlayerCloudData>();
+			_playerCloudData = Singleton<ServiceLocator>.Instance.GetService<Cloud.ICloudLoadSaveService>().GetPlayerData();
 
 			var settingsService = Singleton<ServiceLocator>.Instance.GetService<ISettingsService>();
 			_iconSettings = settingsService.Load<IconSettings>();
@@ -63,6 +63,51 @@ namespace ShopWidget
 			if (index >= _data.Count) return null;
 
 			return _data[index];
+		}
+
+		/// <summary>
+		/// Fills the pooled cards with this section's items (name, icon, properties, price, lock,
+		/// dot), wires their purchase buttons, then scrolls to focusItem or back to the saved offset.
+		/// </summary>
+		public void Focus(int focusItem = -1)
+		{
+			_disposables.Clear();
+			_dataPurchasables.Clear();
+			_viewPresenter.DeactivateAllItems();
+
+			for (int i = 0; i < _data.Count; i++)
+			{
+				var index = i;
+				var purchasable = _data[i].GetPurchasable();
+				_dataPurchasables.Add(purchasable);
+
+				var itemViewPresenter = _viewPresenter.GetItemAt(i);
+				itemViewPresenter.ClearItemProperties();
+				itemViewPresenter.SetItemNameText(_data[i].GetDisplayName());
+				itemViewPresenter.SetItemIcon(purchasable.Image);
+				SetPropertiesForItem(i);
+
+				itemViewPresenter.PurchaseButtonClicked.Subscribe(_ =>
+					Singleton<ServiceLocator>.Instance.GetService<IPurchaseService>().PurchasePreStep(
+						purchasable.CoinsCost, purchasable.GemsCost, () => PurchaseItem(index), "shop"))
+					.AddTo(_disposables);
+			}
+
+			_coinsService.Coins.Subscribe(_ => OnCoinsChange()).AddTo(_disposables);
+			_gemsService.Gems.Subscribe(_ => OnGemsChange()).AddTo(_disposables);
+			_levelXP.Level.Subscribe(_ => OnLevelChange()).AddTo(_disposables);
+
+			UpdateDotHighlightStates(_dotHighlightService.ShopDotHighlightData);
+			_viewPresenter.ForceScrollVirtualizationUpdate();
+
+			if (focusItem >= 0)
+			{
+				_viewPresenter.OpenShopAt(focusItem);
+			}
+			else
+			{
+				_viewPresenter.SetScrollPos(_scrollRectPos);
+			}
 		}
 
 		/// <summary>

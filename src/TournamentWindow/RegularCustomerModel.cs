@@ -14,6 +14,26 @@ namespace TournamentWindow
         private readonly ICompetitionsService _competitionService;
         private readonly RegularCustomer _regular;
 
+        public RegularCustomerModel(RegularCustomer regular)
+        {
+            _regular = regular;
+            _disposables = new CompositeDisposable();
+            _competitionService = Singleton<ServiceLocator>.Instance.GetService<ICompetitionsService>();
+            Name = regular.Name;
+
+            IsInCompetition = new ReactiveProperty<bool>();
+            PlayAttempts = new ReactiveProperty<int>();
+            PurchasedAttempts = new ReactiveProperty<int>();
+            _competitionService.OnIsInCompetitionChanged(Name).Subscribe(value => IsInCompetition.Value = value).AddTo(_disposables);
+            _competitionService.OnPlayAttemptsChanged(Name).Subscribe(value => PlayAttempts.Value = value).AddTo(_disposables);
+            _competitionService.OnPurchasedAttemptsChanged(Name).Subscribe(value => PurchasedAttempts.Value = value).AddTo(_disposables);
+
+            var stats = regular.Stats;
+            Strength = stats.OnChanged.Select(_ => stats.Strength).StartWith(() => stats.Strength);
+            Speed = stats.OnChanged.Select(_ => stats.Speed).StartWith(() => stats.Speed);
+            Beauty = stats.OnChanged.Select(_ => stats.Beauty).StartWith(() => stats.Beauty);
+        }
+
         public String Name { get; private set; }
 
         public ReactiveProperty<Boolean> IsInCompetition { get; private set; }

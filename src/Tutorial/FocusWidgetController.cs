@@ -48,7 +48,7 @@ namespace Tutorial
                 return;
             }
 
-            if (storytellerType == StorytellerType.StoryTeller)
+            if (storytellerType == StorytellerType.None)
             {
                 _viewPresenter.ShowOurText(true);
                 _viewPresenter.SetOurText(text);

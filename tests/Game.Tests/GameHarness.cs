@@ -3,6 +3,9 @@ using System.IO;
 using NUnit.Framework;
 using UnityEngine;
 
+// A test that runs away (a frame that never ends) fails instead of holding up the run.
+[assembly: Timeout(120000)]
+
 /// <summary>
 /// Starts the game as the host does, on a fresh player folder, and runs frames until a condition holds.
 /// </summary>
