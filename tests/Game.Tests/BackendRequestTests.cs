@@ -24,6 +24,12 @@ public class BackendRequestTests
         _cloud = Singleton<ServiceLocator>.Instance.GetService<Cloud.ICloudLoadSaveService>();
     }
 
+    [TearDown]
+    public void TearDown()
+    {
+        GameSparksServer.Online = true;
+    }
+
     private bool Answered<T>(Func<T, IObservable<Unit>> execute) where T : Cloud.IRequest
     {
         bool answered = false;
