@@ -62,11 +62,6 @@ namespace GameSparks.Api.Responses
             get { return response.GetString("displayName"); }
         }
 
-        public bool? NewPlayer
-        {
-            get { return response.GetBoolean("newPlayer"); }
-        }
-
         public string UserId
         {
             get { return response.GetString("userId"); }
