@@ -63,7 +63,8 @@ namespace TournamentWindow
                 _viewPresenter.GetRegularCustomerViewAt(i).SetSelected(_regularCustomerModels[i] == model);
             }
 
-            if (model == null)
+            // A closed window is drawn again when it opens (Open reruns UpdateCompetitions).
+            if (model == null || !IsOpen.Value)
             {
                 _viewPresenter.SetSelectedRegularPortrait(null);
                 _viewPresenter.SetSelectedRegularPlayAttempts(string.Empty);

@@ -55,7 +55,11 @@ namespace TournamentWindow
                 if (open)
                     Open();
                 else
+                {
                     _viewPresenter.OpenClose(false);
+                    // The selected regular's bindings draw on the open window only.
+                    _selectedRegularDisposables.Clear();
+                }
             }).AddTo(_viewPresenter);
 
             viewPresenter.OnCloseButtonClicked().Subscribe(_ => IsOpen.Value = false).AddTo(viewPresenter);
@@ -136,11 +140,11 @@ namespace TournamentWindow
 
             Observable.CombineLatest(_selectedCompetition, _selectedRegular, (selectedCompetition, selectedRegular) =>
             {
-                if (selectedCompetition != null && selectedRegular != null)
+                if (selectedCompetition != null && selectedRegular != null && IsOpen.Value)
                 {
                     // Only the JOIN state is handled here. Analytics fires on every change of
-                    // either selection while a free regular is selected, not only on an actual
-                    // join.
+                    // either selection while the window is open and a free regular is selected,
+                    // not only on an actual join.
                     if(_selectedRegular.Value.IsInCompetition.Value == false)
                     {
                         _viewPresenter.SetSelectedRegularButtonText("JOIN");

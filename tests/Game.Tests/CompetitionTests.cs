@@ -37,7 +37,7 @@ public class CompetitionTests
     public void TearDown()
     {
         GameSparks.GameSparksServer.DataPath = null;
-        GameSparks.GameSparksServer.ClockOffset = System.TimeSpan.Zero;
+        GameSparks.GameSparksServer.Reset();
     }
 
     /// <summary>
@@ -291,21 +291,6 @@ public class CompetitionTests
     }
 
     [Test]
-    public void BuyingAnExtraAttemptCostsCoins()
-    {
-        StartGym();
-        var competition = JoinWithRegular(StatName.Strength);
-        Save.Coins.Value = Locator.GetService<ILevelXPService>().ExperienceNeeded / 50 + 50;
-
-        BuyAttempt();
-
-        Assert.AreEqual(2, competition.PlayAttempts);
-        Assert.AreEqual(1, competition.PurchasedAttempts);
-        Assert.AreEqual(0, Save.Coins.Value);
-        Assert.AreEqual("2", Window.Find("Base/Selected/PlayAttempts").GetComponent<Text>().text);
-    }
-
-    [Test]
     public void TheSecondAndThirdAttemptsCostGemsAndNoFourthIsSold()
     {
         StartGym();
@@ -314,6 +299,7 @@ public class CompetitionTests
         Save.Gems.Value = 8 + 15;
 
         BuyAttempt();
+        Assert.AreEqual(0, Save.Coins.Value);
         BuyAttempt();
         Assert.AreEqual(15, Save.Gems.Value);
         BuyAttempt();
@@ -326,22 +312,29 @@ public class CompetitionTests
     [Test]
     public void AutoplayEntersTheBestRegularInTheLastHoursOfTheCompetition()
     {
+        // The server's first rounds (its rounds count from 2018-01-01) end a day from now.
+        var settings = GameSparks.GameSparksServer.Settings;
+        settings.MunicipalDuration = settings.InternationalDuration = System.DateTime.UtcNow.AddDays(1) - new System.DateTime(2018, 1, 1);
         StartGym();
         Save.Level.Value = 6;
         Engine.Run(1f);
         var competition = Competitions.GetCompetition(CompetitionType.Municipal, StatName.Strength);
-        if (competition.CompetitionEnd.Value > 4 * 3600)
-        {
-            Assert.IsNull(competition.RegularCustomerName);
-            // Time passes until four hours are left.
-            PassTime(competition.CompetitionEnd.Value - 4 * 3600 + 60);
-        }
+        Assert.IsNull(competition.RegularCustomerName);
+        // The player looks at the regular and closes the window with him selected.
+        OpenTournamentWindow();
+        Click(ButtonAt(ActiveRows("Base/Regulars/Content")[0], "Base"));
+        Click(ButtonAt(Window, "Base/CloseButton"));
+
+        // Time passes until four hours are left.
+        PassTime(competition.CompetitionEnd.Value - 4 * 3600 + 60);
         Engine.Run(0.5f);
 
         var best = Locator.GetService<IVisitDirectorService>().RegularCustomers.OrderByDescending(r => r.Stats.Strength).First();
         Assert.AreEqual(best.Name, competition.RegularCustomerName);
         Assert.AreEqual(best.Stats.Strength, competition.Result);
         Assert.AreEqual(StatName.Speed, Save.MunicipalTournamentAutoplayState.LastAutoPlayCompetitionStat);
+        var button = GameObject.Find("TournamentWindow/TournamentButton").transform;
+        GameHarness.RunUntil(() => button.localRotation != Quaternion.identity, 2f, "the tournament button's shake");
     }
 
     [Test]

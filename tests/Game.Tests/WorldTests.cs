@@ -236,6 +236,13 @@ public class WorldTests
         StartGym();
         ReachLevel(3);
         long coins = Coins.Coins.Value;
+        // The player looked at a regular in the tournament window and closed it.
+        GameHarness.RunUntil(() => Services.GetService<IVisitDirectorService>().RegularCustomers.Count > 0
+            && Services.GetService<ICompetitionsService>().GetCompetitions().Count > 0, 30f, "a regular and the competitions");
+        var window = Object.FindObjectOfType<TournamentWindow.TournamentWindowViewPresenter>().transform;
+        Click(GameObject.Find("TournamentWindow/TournamentButton").GetComponent<Button>());
+        Click(window.Find("Base/Regulars/Content").GetChild(0).Find("Base").GetComponent<Button>());
+        Click(window.Find("Base/CloseButton").GetComponent<Button>());
 
         Hold(new Vector3(2, 0.5f, 4), 1.2f);
         Click(PlacerButton("DeleteButton"));
