@@ -1,6 +1,7 @@
 // Stand-in for the game's GameSparks backend: player accounts. Device login finds or makes the
 // device's player; registration adds a user name and password to a device-only (guest) player in
-// place, or else makes a new player; user name + password login; account details.
+// place, or else makes a new player; user name + password login (also of the admin account that
+// Settings.AdminUserName and AdminPassword name); account details.
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -33,6 +34,11 @@ namespace GameSparks
         private static JObject Authentication(GSData request)
         {
             string userName = request.GetString("userName");
+            if (userName == Settings.AdminUserName)
+            {
+                AdminAccount();
+            }
+
             PlayerRecord player = State.Players.FirstOrDefault(p => p.UserName != null && p.UserName == userName);
             if (player == null || player.PasswordHash != HashPassword(player.Id, request.GetString("password")))
             {
@@ -56,7 +62,7 @@ namespace GameSparks
                 return Error("PASSWORD", "REQUIRED");
             }
 
-            if (State.Players.Any(p => p.UserName == userName))
+            if (userName == Settings.AdminUserName || State.Players.Any(p => p.UserName == userName))
             {
                 return Error("USERNAME", "TAKEN");
             }
@@ -125,6 +131,19 @@ namespace GameSparks
             State.CompetitionEntries.RemoveAll(e => e.PlayerId == userId);
             Save();
             return ScriptData(new JObject());
+        }
+
+        // The admin account is made on its first login and keeps the password of the settings.
+        private static void AdminAccount()
+        {
+            PlayerRecord admin = State.Players.FirstOrDefault(p => p.UserName == Settings.AdminUserName);
+            if (admin == null)
+            {
+                admin = new PlayerRecord { Id = NewId(), UserName = Settings.AdminUserName, DisplayName = "Admin" };
+                State.Players.Add(admin);
+            }
+
+            admin.PasswordHash = HashPassword(admin.Id, Settings.AdminPassword);
         }
 
         private static string HashPassword(string playerId, string password)

@@ -214,6 +214,10 @@ namespace GameSparks
         /// <summary>... and this version code on.</summary>
         public int MinimumVersionCode = 0;
 
+        /// <summary>The admin tool's account (user name and password login).</summary>
+        public string AdminUserName = "admin@example.com";
+        public string AdminPassword = "gym-admin";
+
         /// <summary>Feature switches (GET_FEATURES keys) of players who have none forced.</summary>
         public Dictionary<string, bool> DefaultFeatures = new Dictionary<string, bool>
         {
