@@ -10,12 +10,14 @@ public static class Scenes
     public const string Startup = "_Startup";
     public const string Gym = "_Gym";
     public const string Minigames = "_Minigames";
+    public const string Internal = "_Internal";
 
     public static void Register()
     {
         SceneManager.RegisterSceneBuilder(Startup, () => Build(Startup));
         SceneManager.RegisterSceneBuilder(Gym, () => Build(Gym));
         SceneManager.RegisterSceneBuilder(Minigames, () => Build(Minigames));
+        SceneManager.RegisterSceneBuilder(Internal, () => Build(Internal));
     }
 
     private static readonly string[] StartupRoots =
@@ -32,10 +34,11 @@ public static class Scenes
         "TournamentWindow", "CompetitionResultsWindow", "FloorSwitcherWidget", "AccountLoginWidget", "IssueReporterWidget"
     };
     private static readonly string[] MinigamesRoots = { "Minigames" };
+    private static readonly string[] InternalRoots = { "Internal", "DialogBox", "EventSystem" };
 
     private static void Build(string scene)
     {
-        var roots = scene == Startup ? StartupRoots : scene == Gym ? GymRoots : MinigamesRoots;
+        var roots = scene == Startup ? StartupRoots : scene == Gym ? GymRoots : scene == Internal ? InternalRoots : MinigamesRoots;
         foreach (var root in roots)
         {
             var instance = Object.Instantiate(Resources.Load<GameObject>("Scenes/" + scene + "/" + root));
