@@ -33,6 +33,7 @@ namespace Internal
 			var __ = Singleton<ServiceLocator>.Instance;
 			__.RegisterService(new UnityService(), MonoBehaviour: false);
 			__.RegisterService(new SettingsService(), MonoBehaviour: false);
+			__.RegisterService(new AnalyticsServiceMock(), MonoBehaviour: false);
 			__.RegisterService(_cloudSaveService = new CloudLoadSaveService(), MonoBehaviour: false);
 		}
 

@@ -16,11 +16,11 @@ public static class GameHarness
         return Path.Combine(Path.GetTempPath(), "gym-tests", Guid.NewGuid().ToString("N"));
     }
 
-    public static void Start(string dataPath = null)
+    public static void Start(string dataPath = null, string firstScene = Scenes.Startup)
     {
         Engine.Reset();
         Singleton<ServiceLocator>.Instance.DestroyServices();
-        Program.Start(dataPath ?? NewDataPath());
+        Program.Start(dataPath ?? NewDataPath(), firstScene);
     }
 
     public static void RunUntil(Func<bool> condition, float maxSeconds = 30f, string what = "condition")
