@@ -62,7 +62,7 @@ namespace GameSparks
                 return Error("PASSWORD", "REQUIRED");
             }
 
-            if (userName == Settings.AdminUserName || State.Players.Any(p => p.UserName == userName))
+            if (State.Players.Any(p => p.UserName == userName))
             {
                 return Error("USERNAME", "TAKEN");
             }
