@@ -198,6 +198,8 @@ public class ProgressionTests
         var level = Service<ILevelXPService>().Level.Value;
         Assert.AreEqual(Service<ISettingsService>().Load<VisitDirectorSettings>().LevelToMaxCustomersRush.xGet(level), maxCustomers.Value,
             "back to the level's own number");
+        GainLevel();
+        Assert.AreEqual(normal, maxCustomers.Value, "level 2 keeps the number of levels 1 to 4");
     }
 
     /// <summary>

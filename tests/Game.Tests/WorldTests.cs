@@ -286,6 +286,7 @@ public class WorldTests
 
         // Two fingers spreading apart zoom in, down to the closest size.
         float size = Camera.main.orthographicSize;
+        Assert.LessOrEqual(size, Services.GetService<ISettingsService>().Load<InputSettings>().MaxViewSize, "the camera starts within the zoom range");
         Vector2 centre = new Vector2(960, 540);
         Input.SetTouches(Touch(0, centre + new Vector2(-50, 0), TouchPhase.Began), Touch(1, centre + new Vector2(50, 0), TouchPhase.Began));
         Frames(1);
