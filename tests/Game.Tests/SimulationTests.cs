@@ -317,6 +317,11 @@ public class SimulationTests
             && IsAt(ViewOf(StaffType.Janitor).Position, Gym.JanitorBucket.StaffPos)
             && IsAt(ViewOf(StaffType.Masseuse).Position, Gym.MasseuseBed.StaffEntry)
             && IsAt(ViewOf(StaffType.Barista).Position, Gym.BaristaBar.StaffPos), 20f, "the staff at their posts");
+        foreach (var view in staff.StaffMemberViews)
+        {
+            Tap(view.Position + Vector3.up * 1.8f);
+            Assert.IsTrue(Service<IWindowService>().GetWindowStatus(WindowType.EntitySelect).Value, view.Contract.StaffType + "'s panel stays open at the post");
+        }
 
         GameHarness.RunUntil(() => staff.StaffContracts.Count == 1 && staff.DismissedStaffMemberViews.Count == 0, 60f, "the others to leave");
         Assert.AreEqual(StaffType.Barista, staff.StaffMemberViews.Single().Contract.StaffType);
