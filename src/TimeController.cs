@@ -17,6 +17,10 @@ public class TimeController : MonoBehaviour, ITimeController, ITickable, ITickab
 	[SerializeField]
 	private Button PauseButton;
 	[SerializeField]
+	private Button IncreaseSpeedButton;
+	[SerializeField]
+	private Button DecreaseSpeedButton;
+	[SerializeField]
 	private Text TotalTimeText;
 	[SerializeField]
 	private Text TimeScaleText;
@@ -34,6 +38,11 @@ public class TimeController : MonoBehaviour, ITimeController, ITickable, ITickab
 		_pauseCounter = 0;
 		_timeScaleIndex = 2;
 		_pausedByThis = false;
+
+		PlayButton.onClick.AddListener(() => OnPauseButtonClicked(false));
+		PauseButton.onClick.AddListener(() => OnPauseButtonClicked(true));
+		IncreaseSpeedButton.onClick.AddListener(IncreaseGameSpeed);
+		DecreaseSpeedButton.onClick.AddListener(DecreaseGameSpeed);
 	}
 
 	private void Start()

@@ -225,18 +225,17 @@ public class SimulationTests
         Assert.AreEqual(8, regular.Stamina.Value, "the use is over");
         Assert.AreEqual(1, Visits.TotalSpeedUps.Value);
 
-        var time = Service<TimeController>();
-        time.IncreaseGameSpeed();
+        Click("TimeController/Base/IncreaseSpeedButton");
         Assert.AreEqual(2f, Time.timeScale);
-        time.OnPauseButtonClicked(true);
+        Click("TimeController/Base/PauseButton");
         Assert.AreEqual(0f, Time.timeScale);
         var position = regular.Position;
         Tap(new Vector3(4, 0, 3));
         Engine.Run(2f);
         Assert.AreEqual(position, regular.Position, "nothing moves while paused");
-        time.OnPauseButtonClicked(false);
+        Click("TimeController/Base/PlayButton");
         Assert.AreEqual(2f, Time.timeScale);
-        time.DecreaseGameSpeed();
+        Click("TimeController/Base/DecreaseSpeedButton");
         Assert.AreEqual(1f, Time.timeScale);
     }
 
