@@ -354,11 +354,9 @@ namespace AI {
             
             while (equipmentUse.Target == null) {
                 yield return runner.WaitFor(runner.Run(FindFreeFurniture(runner)));
-                if (satisfaction != null && satisfaction.Satisfaction < 0) {
+                if (satisfaction != null && satisfaction.Satisfaction <= 0) {
                     yield break;
                 }
-                // Reached only when FindFreeFurniture set a Target; if satisfaction ran out to
-                // exactly zero the Target stays null here.
                 Singleton<ServiceLocator>.Instance.GetService<IGymService>().Reception.FreeSpot(runner.Owner);
                 yield return runner.WaitFor(runner.Run(Behaviours.GoTo(runner, equipmentUse.Target.transform.position, 2f)));
                 if (equipmentUse.Target != null && !equipmentUse.Target.IsAvailable) {

@@ -398,6 +398,19 @@ public class SimulationTests
         GameHarness.RunUntil(() => walkIn.StateEquipmentUse.IsUsingEquipment, 20f, "the walk-in on the machine");
 
         Assert.AreSame(desk.WaitingPos[1], desk.GetSpotToWait(new object()), "the next arrival gets the freed spot");
+
+        // With the sofa held for the regular, the walk-in waits for it; its patience running out
+        // to exactly zero ends the wait, and it leaves without a fault.
+        Gym.AllFurnitureViews.First().Reserve(Visits.RegularCustomers[0]);
+        var bubble = walkIn.ComicsBubble.GetComponent<ComicsBubble>().IsActive;
+        GameHarness.RunUntil(() => bubble.Value == ComicsBubbleType.DissatisfactionNoFurniture, 60f, "the walk-in waiting for a sofa");
+        walkIn.EntityContainer.GetEntity<CustomerSatisfaction>().Satisfaction = 1f / 30f;
+        var faults = 0;
+        Application.LogCallback count = (message, trace, type) => faults += type == LogType.Exception ? 1 : 0;
+        Application.logMessageReceived += count;
+        GameHarness.RunUntil(() => walkIn == null, 30f, "the walk-in to leave");
+        Application.logMessageReceived -= count;
+        Assert.AreEqual(0, faults);
     }
 
     [Test]
