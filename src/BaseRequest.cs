@@ -30,8 +30,13 @@ public class BaseRequest : Cloud.IRequest
 
     protected Subject<Unit> GetSubject()
     {
+        // A request still waiting for its answer keeps its subject, so earlier callers hear it too.
+        if (_requestTimeoutCounter == float.MaxValue)
+        {
+            _subject = new Subject<Unit>();
+        }
         _requestTimeoutCounter = _buildSettings.RequestsTimeoutTime;
-        return _subject = new Subject<Unit>();
+        return _subject;
     }
 
     protected virtual void OnSuccess(GSTypedResponse response) { }

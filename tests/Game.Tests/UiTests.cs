@@ -290,6 +290,7 @@ public class UiTests
         StartGym();
         Click("GymPage/OpenButton");
         Assert.IsTrue(Find("GymPage/View/Base").gameObject.activeSelf);
+        Assert.AreEqual("MY GYM", Text("GymPage/View/Base/GymName"), "a guest's new gym");
         Click("GymPage/View/Base/EditButton");
         Find("GymPage/View/Base/GymNameInput").GetComponent<InputField>().text = "IRON TEMPLE";
         Click("GymPage/View/Base/EditButton");
