@@ -128,10 +128,12 @@ public class UiTests
     {
         StartGym();
         Save.Level.Value = 2;
+        Assert.IsTrue(Find("Shop/OpenButton/Dot").gameObject.activeSelf, "the HUD's Shop button shows the new machine");
         Click("Shop/OpenButton");
         Assert.IsTrue(Find("Shop/View/Base/Tabs/Equipment/Dot").gameObject.activeSelf, "a machine new at level 2");
 
         Click("Shop/View/Base/CloseButton");
+        Assert.IsFalse(Find("Shop/OpenButton/Dot").gameObject.activeSelf, "gone once the machine was seen");
         Click("Shop/OpenButton");
         Assert.IsFalse(Find("Shop/View/Base/Tabs/Equipment/Dot").gameObject.activeSelf);
     }
