@@ -225,18 +225,17 @@ public class SimulationTests
         Assert.AreEqual(8, regular.Stamina.Value, "the use is over");
         Assert.AreEqual(1, Visits.TotalSpeedUps.Value);
 
-        var time = Service<TimeController>();
-        time.IncreaseGameSpeed();
+        Click("TimeController/Base/IncreaseSpeedButton");
         Assert.AreEqual(2f, Time.timeScale);
-        time.OnPauseButtonClicked(true);
+        Click("TimeController/Base/PauseButton");
         Assert.AreEqual(0f, Time.timeScale);
         var position = regular.Position;
         Tap(new Vector3(4, 0, 3));
         Engine.Run(2f);
         Assert.AreEqual(position, regular.Position, "nothing moves while paused");
-        time.OnPauseButtonClicked(false);
+        Click("TimeController/Base/PlayButton");
         Assert.AreEqual(2f, Time.timeScale);
-        time.DecreaseGameSpeed();
+        Click("TimeController/Base/DecreaseSpeedButton");
         Assert.AreEqual(1f, Time.timeScale);
     }
 
@@ -317,6 +316,11 @@ public class SimulationTests
             && IsAt(ViewOf(StaffType.Janitor).Position, Gym.JanitorBucket.StaffPos)
             && IsAt(ViewOf(StaffType.Masseuse).Position, Gym.MasseuseBed.StaffEntry)
             && IsAt(ViewOf(StaffType.Barista).Position, Gym.BaristaBar.StaffPos), 20f, "the staff at their posts");
+        foreach (var view in staff.StaffMemberViews)
+        {
+            Tap(view.Position + Vector3.up * 1.8f);
+            Assert.IsTrue(Service<IWindowService>().GetWindowStatus(WindowType.EntitySelect).Value, view.Contract.StaffType + "'s panel stays open at the post");
+        }
 
         GameHarness.RunUntil(() => staff.StaffContracts.Count == 1 && staff.DismissedStaffMemberViews.Count == 0, 60f, "the others to leave");
         Assert.AreEqual(StaffType.Barista, staff.StaffMemberViews.Single().Contract.StaffType);
@@ -394,6 +398,19 @@ public class SimulationTests
         GameHarness.RunUntil(() => walkIn.StateEquipmentUse.IsUsingEquipment, 20f, "the walk-in on the machine");
 
         Assert.AreSame(desk.WaitingPos[1], desk.GetSpotToWait(new object()), "the next arrival gets the freed spot");
+
+        // With the sofa held for the regular, the walk-in waits for it; its patience running out
+        // to exactly zero ends the wait, and it leaves without a fault.
+        Gym.AllFurnitureViews.First().Reserve(Visits.RegularCustomers[0]);
+        var bubble = walkIn.ComicsBubble.GetComponent<ComicsBubble>().IsActive;
+        GameHarness.RunUntil(() => bubble.Value == ComicsBubbleType.DissatisfactionNoFurniture, 60f, "the walk-in waiting for a sofa");
+        walkIn.EntityContainer.GetEntity<CustomerSatisfaction>().Satisfaction = 1f / 30f;
+        var faults = 0;
+        Application.LogCallback count = (message, trace, type) => faults += type == LogType.Exception ? 1 : 0;
+        Application.logMessageReceived += count;
+        GameHarness.RunUntil(() => walkIn == null, 30f, "the walk-in to leave");
+        Application.logMessageReceived -= count;
+        Assert.AreEqual(0, faults);
     }
 
     [Test]

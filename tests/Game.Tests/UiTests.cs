@@ -128,10 +128,12 @@ public class UiTests
     {
         StartGym();
         Save.Level.Value = 2;
+        Assert.IsTrue(Find("Shop/OpenButton/Dot").gameObject.activeSelf, "the HUD's Shop button shows the new machine");
         Click("Shop/OpenButton");
         Assert.IsTrue(Find("Shop/View/Base/Tabs/Equipment/Dot").gameObject.activeSelf, "a machine new at level 2");
 
         Click("Shop/View/Base/CloseButton");
+        Assert.IsFalse(Find("Shop/OpenButton/Dot").gameObject.activeSelf, "gone once the machine was seen");
         Click("Shop/OpenButton");
         Assert.IsFalse(Find("Shop/View/Base/Tabs/Equipment/Dot").gameObject.activeSelf);
     }
@@ -290,6 +292,7 @@ public class UiTests
         StartGym();
         Click("GymPage/OpenButton");
         Assert.IsTrue(Find("GymPage/View/Base").gameObject.activeSelf);
+        Assert.AreEqual("MY GYM", Text("GymPage/View/Base/GymName"), "a guest's new gym");
         Click("GymPage/View/Base/EditButton");
         Find("GymPage/View/Base/GymNameInput").GetComponent<InputField>().text = "IRON TEMPLE";
         Click("GymPage/View/Base/EditButton");
