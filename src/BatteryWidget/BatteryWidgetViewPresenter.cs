@@ -103,6 +103,7 @@ namespace BatteryWidget
 
             // Takes 0.65 s per segment, so a change of 3 lasts 1.95 s.
             float animDuration = 0.65f * Mathf.Abs(from - to);
+            Timing.KillCoroutines(_animHandle);
             _animHandle = Timing.RunCoroutine(AnimateRightOffset(offsetFrom, offsetTo, animDuration));
         }
 
