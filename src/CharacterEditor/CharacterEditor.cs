@@ -62,13 +62,13 @@ namespace CharacterEditor
 
             foreach (Camera cam in CamerasToDisable)
             {
-                // Null cameras are skipped here, but CleanUp re-enables without this check.
+                // Null cameras are skipped here and in CleanUp.
                 if (cam)
                     cam.gameObject.SetActive(false);
             }
 
-            // EnableDisableEditor, called next, writes false to this property whenever it is
-            // non-null, so it ends up false here.
+            // EnableDisableEditor, called next, writes the same value to this property whenever it
+            // is non-null.
             _isOpen.Value = true;
             EnableDisableEditor(true);
 
@@ -90,7 +90,8 @@ namespace CharacterEditor
 
             foreach (Camera cam in CamerasToDisable)
             {
-                cam.gameObject.SetActive(true);
+                if (cam)
+                    cam.gameObject.SetActive(true);
             }
 
             Canvas.SetActive(false);
@@ -105,7 +106,7 @@ namespace CharacterEditor
             UIPositioner.HUDCanvas.gameObject.SetActive(!enable);
 
             if (_isOpen != null)
-                _isOpen.Value = false;
+                _isOpen.Value = enable;
         }
 
         /// <summary>
