@@ -12,8 +12,8 @@ public class ComicsBubble : MonoBehaviour
 	#region Properties
 
 	/// <summary>
-	/// Type of the bubble at the head of the queue while it plays; set to null whenever ShowBubble
-	/// cannot start a bubble, including when the queue runs empty.
+	/// Type of the bubble at the head of the queue while it plays; set to null when ShowBubble
+	/// finds the queue empty and no sequence running.
 	/// </summary>
 	public ReactiveProperty<ComicsBubbleType?> IsActive { get; private set; }
 
@@ -338,7 +338,8 @@ public class ComicsBubble : MonoBehaviour
 		// Only one sequence runs at a time.
 		if (_bubbleShowTween != null || _queue.Count == 0)
 		{
-			IsActive.Value = null;
+			if (_bubbleShowTween == null)
+				IsActive.Value = null;
 			return;
 		}
 
