@@ -193,11 +193,11 @@ public class DotHighlightService : IDotHighlightService
                 .Where(decoration => ((IPurchasable)decoration).GetPurchasable().LevelUnlocked <= _levelXPService.Level.Value)
                 .Select(e => _state.ShopDotHighlightData.FirstOrDefault(s => s.EntityName == e.Name));
         
-        // FirstOrDefault yields null when a decoration has no shop entry, and reading State on it
-        // then throws.
+        // FirstOrDefault yields null when a decoration has no shop entry, and such entries are
+        // skipped.
         foreach (var shopDotHighlightData in decorationsWithNewMedal)
         {
-            if (shopDotHighlightData.State == DotHighlightState.Unavailable)
+            if (shopDotHighlightData != null && shopDotHighlightData.State == DotHighlightState.Unavailable)
             {
                 shopDotHighlightData.State = DotHighlightState.NotSeen;
             }
