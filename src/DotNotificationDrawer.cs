@@ -16,7 +16,7 @@ public class DotNotificationDrawer : MonoBehaviour
     void Start()
     {
         var dotHighlightService = Singleton<ServiceLocator>.Instance.GetService<IDotHighlightService>();
-        // The subscription is not disposed, so it lives as long as the service subject does.
+        // The subscription is disposed when this object is destroyed.
         dotHighlightService.OnWindowTypeStateChange()
             .Subscribe(t =>
             {
@@ -29,6 +29,7 @@ public class DotNotificationDrawer : MonoBehaviour
                 }
                 
                 dotHighlightService.SetHighlight(NotificationDot, dotHighlightState);
-            });
+            })
+            .AddTo(this);
     }
 }
