@@ -50,7 +50,7 @@ namespace EntitySelection
             {
                 //One day
                 bool contractCantBeChanged = _lastSelectedStaffModel.Contract.TimeLeft.Value < 86400;
-                _viewPresenter.SetExtensionButtonsToActiveColor(contractCantBeChanged);
+                _viewPresenter.SetExtensionButtonsToActiveColor(!contractCantBeChanged);
                 // The three panels share one slot, so opening one closes the other two.
                 OpenCloseTraingStyle(false);
                 OpenCloseAssignment(false);
