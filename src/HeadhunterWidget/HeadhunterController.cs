@@ -132,11 +132,12 @@ namespace HeadhunterWidget
 
         public void ForceFlipFaceUpAllItems()
         {
-            // Add throws on a duplicate key, so this fails if any card's staff type is already
-            // saved or two cards share a type.
+            // Candidate cards replace any saved entry for their staff type; hired cards are only
+            // flipped.
             foreach (var controller in _staffItemControllers)
             {
-                SavedNewStaff.Add(controller.StaffType, controller.GetHireOptions());
+                if (!controller.IsHired)
+                    SavedNewStaff[controller.StaffType] = controller.GetHireOptions();
                 
                 controller.SetCardToFrontVisible();
             }
@@ -363,7 +364,7 @@ namespace HeadhunterWidget
                 // the saved entry for this type.
                 RefreshUnhiredStaff(controller);
                 var headhunterHire = controller.GetHireOptions();
-                SavedNewStaff.Add(headhunterHire.Type, headhunterHire);
+                SavedNewStaff[headhunterHire.Type] = headhunterHire;
                 CloseAllItems();
                 controller.Flip(true);
             };

@@ -236,6 +236,10 @@ public class ProgressionTests
         GameHarness.RunUntil(() => staff.StaffMemberViews.Any(v => v.Contract == contract), 5f, "the janitor in the gym");
         var card = GameObject.Find("HeadhunterWidget/Base/ItemScroller/ItemContainer").transform.GetChild(0);
         Assert.AreEqual("DISMISS", card.Find("BasePanel/Front/HireButton/HireButtonText").GetComponent<Text>().text);
+
+        // The tutorial turns every card face up: the janitor candidate is kept, the hired card is not.
+        ScriptableObject.CreateInstance<Quests.ActionFlipHeadhunterItemsUp>().Execute(null);
+        Assert.AreNotEqual(contract.Name, staff.SavedUnhiredStaff[StaffType.Janitor].Name);
     }
 
     [Test]
