@@ -33,13 +33,14 @@ public class IssueReporter : IIssueReporterService
             {
                 if (checkReportPull.ShouldAutoReport)
                 {
-                    ReportIssue("noemail", "pulled report").Take(1).Subscribe();
+                    ReportIssue("noemail", "pulled report").Take(1).Subscribe(_ => { }, ex => Debug.LogWarning(ex.Message));
                 }
             });
     }
 
     public IObservable<Unit> ReportIssue(string email, string message)
     {
+        var reportResult = new Subject<Unit>();
         var reportZipFilePath = Application.persistentDataPath + "/report.zip";
         var logsPath = _logPersister.GetLogsPath();
         _playerData.SaveToFileOnThread().Take(1).Subscribe(saveFilePath =>
@@ -58,6 +59,7 @@ public class IssueReporter : IIssueReporterService
                     if (string.IsNullOrEmpty(response.Url))
                     {
                         Debug.LogWarning("#SaveGame# Url null on issue report upload");
+                        reportResult.OnError(new System.Exception("Url null on issue report upload"));
                         return;
                     }
                     var www = new WWWForm();
@@ -66,10 +68,15 @@ public class IssueReporter : IIssueReporterService
                     {
                         Debug.Log("#IssueReporter# Sucessfully uploaded issue");
                         _onReportSuccessSubject.OnNext(Unit.Default);
+                        reportResult.OnNext(Unit.Default);
+                    }, ex =>
+                    {
+                        Debug.LogWarning("#IssueReporter# Issue upload failed: " + ex.Message);
+                        reportResult.OnError(ex);
                     });
                 });
         });
 
-        return _onReportSuccessSubject;
+        return reportResult;
     }
 }

@@ -30,7 +30,7 @@ public class IssueReporterController
                 var progressDialog = Singleton<ServiceLocator>.Instance.GetService<IProgressDialogService>();
                 progressDialog.Open();
 
-                // The progress dialog closes only when the report emits a value, and only the
+                // The progress dialog closes when the report emits a value or fails, and only the
                 // first value is used.
                 issueReporterService.ReportIssue(email, message)
                     .Take(1)
@@ -39,7 +39,7 @@ public class IssueReporterController
                         progressDialog.Close();
                         dialogBox.ShowMessageBox("SUCCESS", "Successfully send message!");
                         isOpen.Value = false;
-                    });
+                    }, ex => progressDialog.Close());
             })
             .AddTo(viewPresenter);
     }
