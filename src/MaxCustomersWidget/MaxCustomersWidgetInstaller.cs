@@ -8,11 +8,12 @@ namespace MaxCustomersWidget
         [SerializeField] private MaxCustomersWidgetViewPresenter ViewPresenter;
     
         /// <summary>
-        /// base.Install is not called here, so _installed stays false.
+        /// base.Install is called here so that _installed becomes true.
         /// </summary>
         protected override void Install()
         {
             _controller = new MaxCustomersWidgetController(ViewPresenter);
+            base.Install();
         }
     }
 }
