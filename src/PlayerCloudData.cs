@@ -145,11 +145,13 @@ public class PlayerCloudData : BaseRequest
         SaveGame.PreSave();
         var fullSaveFilePath = GetSaveFilePath();
 
+        SerializeData();
+        var rawData = SaveGameRawData;
+
         return Observable.Start(() =>
         {
-            SerializeData();
-            File.WriteAllText(fullSaveFilePath, SaveGameRawData);
-            return HashData(SaveGameRawData);
+            File.WriteAllText(fullSaveFilePath, rawData);
+            return HashData(rawData);
         }).ObserveOnMainThread().Select(hash =>
         {
             SaveHash(hash);
