@@ -19,8 +19,8 @@ namespace Quests {
       var forcePassCheckAtLevelObservable =
         levelXpService.Level.Select(l => l >= ForcePassCheckAtLevel);
 
-      // Merge passes both sources through, so a later false from either one can follow a true.
-      return Observable.Merge(isNextClicked, forcePassCheckAtLevelObservable);
+      // CombineLatest keeps the check passed while either source is true.
+      return Observable.CombineLatest(isNextClicked, forcePassCheckAtLevelObservable, (clicked, forced) => clicked || forced);
     }
   }
 }
