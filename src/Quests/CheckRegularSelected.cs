@@ -18,8 +18,12 @@ namespace Quests
 			// customer is selected; closing the window always reports false.
 			return windowService.GetWindowStatus(WindowType.RegularSelect)
 				.Select(open => open ?
-					entitySelection.SelectedRegularCustomer != null:
-					false);
+					Observable.EveryUpdate()
+						.Select(_ => entitySelection.SelectedRegularCustomer != null)
+						.StartWith(entitySelection.SelectedRegularCustomer != null)
+						.DistinctUntilChanged() :
+					Observable.Return(false))
+				.Switch();
 		}
 	}
 }

@@ -122,6 +122,14 @@ namespace UniRx
             return Rx.StartWith(source, values);
         }
 
+        /// <summary>
+        /// Passes on the values of the latest inner sequence only, dropping the one before it.
+        /// </summary>
+        public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources)
+        {
+            return Rx.Switch(sources);
+        }
+
         public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source)
         {
             return Rx.DistinctUntilChanged(source);
