@@ -20,8 +20,8 @@ namespace Quests
         /// <returns></returns>
         public IEnumerable<QuestComponent> GetQuestLine()
         {
-            // Captured by the lambda, so the chain is only correct when the sequence is enumerated
-            // in order.
+            // Captured by the lambda; the line is built once, in order, so each component chains
+            // to the one before it.
             QuestComponent questComponentBefore = null;
             return QuestComponents.Select(questComponentOriginal =>
             {
@@ -48,7 +48,7 @@ namespace Quests
 
                 return questComponentCurrent;
 
-            });
+            }).ToList();
         }
 
         /// <summary>

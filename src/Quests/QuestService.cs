@@ -287,7 +287,6 @@ namespace Quests
             // active.
             foreach(Quest quest in _questsSettings.Quests)
             {
-                // Enumerated twice below, each time cloning the whole line again.
                 IEnumerable<QuestComponent> questLine = quest.GetQuestLine();
                 // If quest has at least one check complete and not all the checks clear, the quest line is active.
                 bool hasOneCompleted = questLine.Any(qc => IsQuestCompleted(qc.ID));
