@@ -22,6 +22,7 @@ public class RegularCommandExecutor
 
 	private readonly string _tagInputCommands = "InputCommands";
 	private readonly string _tagGoToCommand = "GoToCommand";
+	private CoroutineHandle _goToHandle;
 
     private bool _isRetiring;
 
@@ -241,9 +242,10 @@ public class RegularCommandExecutor
 			if (CommandBeingExecuted.Name == "GoTo")
 			{
 
-				// Runs under its own tag so EnqueueCommand can kill this walk when a new order
+				// Its handle is kept so EnqueueCommand can kill this walk when a new order
 				// replaces it.
 				var goTo = Timing.RunCoroutine(Behaviours.GoTo<CoroutineHandle>(_commandRunner, CommandBeingExecuted.Position, 0.6f), _tagGoToCommand);
+				_goToHandle = goTo;
 				yield return Timing.WaitUntilDone(goTo);
 
 				PopCommand();
@@ -412,7 +414,7 @@ public class RegularCommandExecutor
 		{
 			//regular go somewhere for filling a task. player made task to go somewhere absolutelly different.
 			_stateAgent.IsStopped = true;
-			Timing.KillCoroutines(_tagGoToCommand);
+			Timing.KillCoroutines(_goToHandle);
 			replace = true;
 		}
 

@@ -174,6 +174,27 @@ public class SimulationTests
     }
 
     [Test]
+    public void ANewOrderStopsOnlyTheWalkOfItsOwnRegular()
+    {
+        EnterNewGym();
+        var first = Visits.RegularCustomers[0];
+        var second = Visits.SpawnSpecificRegular("Second Regular", CustomerSex.Female,
+            new RegularStats { Strength = 100, Speed = 100, Beauty = 100 }, null, first.Stamina.Type);
+        Engine.Run(0.5f);
+        var spot = new Vector3(4, 0, 3);
+
+        SelectRegular(second);
+        Tap(spot);
+        SelectRegular(first);
+        Tap(new Vector3(0, 0, 3));
+        // A new order replaces the first regular's lone walk; the second one walks on.
+        Tap(new Vector3(0, 0, 2));
+        Assert.AreEqual("GoTo", second.Commands.Single().Name);
+        GameHarness.RunUntil(() => second.Commands.Count == 0, 20f, "the second regular's go-to");
+        Assert.Less(Vector3.Distance(second.Position, spot), 1f);
+    }
+
+    [Test]
     public void WalkInsArriveCheckInTrainPayRestServedByTheBaristaAndLeave()
     {
         EnterNewGym();
