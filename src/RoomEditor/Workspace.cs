@@ -360,9 +360,9 @@ namespace RoomEditor
             _rotation = rot * _rotation;
             _entityVisual.transform.localRotation = _rotation;
 
-            // Rotates the entity's own matrix by the full accumulated rotation rather than
+            // Rotates a clone of the entity's matrix by the full accumulated rotation rather than
             // rotating the current copy again.
-            _collisionMatrix = _entity.CollisionMatrix.RotateCollisionMatrix(_rotation);
+            _collisionMatrix = _entity.CollisionMatrix.Clone().RotateCollisionMatrix(_rotation);
         }
 
         private int GetHighlightLayer()
