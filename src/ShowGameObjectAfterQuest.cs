@@ -26,6 +26,7 @@ public class ShowGameObjectAfterQuest : MonoBehaviour
     void Start()
     {
         var disposables = new CompositeDisposable();
+        disposables.AddTo(this);
 
 		Singleton<ServiceLocator>.Instance.GetService<IQuestService>().OnQuestCompleted().Subscribe (id => 
 		{
