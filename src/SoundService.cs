@@ -65,6 +65,8 @@ public class SoundService : ISoundService, IInitializable
     /// </summary>
     public void CrossfadeBGM(string name)
     {
+        // Finish any running crossfade first so its swap happens before the next fade begins.
+        DOTween.Kill(this, true);
         // With nothing playing there is nothing to fade from, so the clip starts at once on the
         // primary source.
         if (!_bgmPlayers[0].isPlaying && !_bgmPlayers[1].isPlaying)
@@ -94,6 +96,7 @@ public class SoundService : ISoundService, IInitializable
                 , maxSound
                 , _soundSettings.CrossFadeDuration)
             .SetUpdate(true)
+            .SetId(this)
             .OnComplete(() =>
             {
                 _bgmPlayers[0].Stop();

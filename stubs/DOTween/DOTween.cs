@@ -19,6 +19,15 @@ namespace DG.Tweening
             return To(() => startValue, setter, endValue, duration);
         }
 
+        /// <summary>
+        /// Kills the live tweens given this id by SetId, completing them first with complete, and
+        /// answers how many there were.
+        /// </summary>
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            return TweenManager.KillById(targetOrId, complete);
+        }
+
         public static Sequence Sequence()
         {
             return new Sequence();

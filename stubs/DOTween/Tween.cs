@@ -14,6 +14,7 @@ namespace DG.Tweening
         internal bool IsRelative;
         internal bool IsSpeedBased;
         internal TweenCallback OnCompleteCallback;
+        internal object Id;
 
         internal bool IsAlive = true;
         internal bool IsPlayingNow = true;

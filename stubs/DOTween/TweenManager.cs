@@ -29,6 +29,16 @@ namespace DG.Tweening
             Tweens.Remove(tween);
         }
 
+        internal static int KillById(object id, bool complete)
+        {
+            var killed = Tweens.FindAll(tween => tween.IsAlive && Equals(tween.Id, id));
+            foreach (var tween in killed)
+            {
+                tween.Kill(complete);
+            }
+            return killed.Count;
+        }
+
         private static void Step(float deltaTime, float unscaledDeltaTime)
         {
             foreach (var tween in Tweens.ToArray())

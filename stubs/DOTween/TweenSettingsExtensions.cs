@@ -61,6 +61,15 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>
+        /// The id by which DOTween.Kill finds the tween.
+        /// </summary>
+        public static T SetId<T>(this T t, object id) where T : Tween
+        {
+            t.Id = id;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.OnCompleteCallback = action;
