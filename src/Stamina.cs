@@ -105,6 +105,7 @@ public class Stamina : ISerializationCallbackReceiver
 
     public void OnBeforeSerialize()
     {
+        value = ReactiveValue.Value;
     }
 
     /// <summary>
