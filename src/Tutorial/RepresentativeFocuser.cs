@@ -18,7 +18,7 @@ namespace Tutorial
             }
             set
             {
-                FocusWidth = value;
+                if (_parentFocuser != null) _parentFocuser.FocusWidth = value;
             }
         }
 
@@ -30,7 +30,7 @@ namespace Tutorial
             }
             set
             {
-                FocusHeight = value;
+                if (_parentFocuser != null) _parentFocuser.FocusHeight = value;
             }
         }
 
@@ -42,7 +42,7 @@ namespace Tutorial
             }
             set
             {
-                OffsetX = value;
+                if (_parentFocuser != null) _parentFocuser.OffsetX = value;
             }
         }
 
@@ -54,7 +54,7 @@ namespace Tutorial
             }
             set
             {
-                OffsetY = value;
+                if (_parentFocuser != null) _parentFocuser.OffsetY = value;
             }
         }
 
