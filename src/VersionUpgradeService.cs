@@ -55,12 +55,11 @@ public class VersionUpgradeService : IVersionUpgradeService
     }
 
     /// <summary>
-    /// Checks only the minor number, so any version with minor 0 counts as older than v1.1,
-    /// whatever its major number.
+    /// Compares the major and minor numbers, so only versions older than v1.1 are upgraded.
     /// </summary>
     private bool ShouldUpdateToV1_1(AppVersion version)
     {
-        return version.Minor < 1;
+        return version.Major < 1 || (version.Major == 1 && version.Minor < 1);
     }
 
     /// <summary>

@@ -224,6 +224,14 @@ public class StartupTests
         // of tiers 1 and 2 (25 + 50) come back.
         Assert.AreEqual(1, Save.CustomerTier.Value);
         Assert.AreEqual(75, Save.Crowns.Value);
+
+        // A save of a later major version is not upgraded again.
+        Save.ClientVersion = "2.0.0 (20000)";
+        Save.Crowns.Value = 90;
+        Cloud.GetPlayerData().SaveToFile();
+        GameHarness.Start(_path);
+        RunToGym();
+        Assert.AreEqual(90, Save.Crowns.Value);
     }
 
     [Test]
