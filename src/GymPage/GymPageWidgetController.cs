@@ -111,11 +111,11 @@ namespace GymPage {
         advVP .SetText (string.Format ("Longest serving staff member: {0} {1} days", longestServingStaffMemberName, longestServingStaffMemberDaysHired));
       }
 
-      long incomeOldest; long incomeNewest;
-      statistics.Get2DaysIncomeHistory (out incomeOldest, out incomeNewest);
-      if (incomeOldest > 0 && incomeNewest > 0) {
-        // Oldest over newest: 120 then 100 gives a ratio of 1.2, shown as 20%.
-        var growthRatio = (float) incomeOldest / (float) incomeNewest;
+      long incomePreviousDay; long incomeDayBefore;
+      statistics.Get2DaysIncomeHistory (out incomePreviousDay, out incomeDayBefore);
+      if (incomePreviousDay > 0 && incomeDayBefore > 0) {
+        // The previous day over the day before: 100 then 120 gives a ratio of 1.2, shown as 20%.
+        var growthRatio = (float) incomePreviousDay / incomeDayBefore;
         var growthPercent = UnityEngine.Mathf.RoundToInt ((growthRatio - 1) * 100);
         advVP = viewPresenter.GetAdvStatsViewPresenterAt (advViewPresenterIdx++);
         advVP .SetText (string.Format ("Income growth over last 24 hours: {0}%", growthPercent));
