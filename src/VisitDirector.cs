@@ -377,10 +377,10 @@ public partial class VisitDirector : MonoBehaviour, IVisitDirectorService, ILate
 			}
 
 			if (_unsatisfiedCustomersPunishmentCount > 0) {
-				var diguidest = _settingsService.GetFurniture().Where(f => f.Purchasable.LevelUnlocked <= _levelXP.Level.Value).OrderBy(f => f.Usable.UseTime).LastOrDefault();
+				var longestUseFurniture = _settingsService.GetFurniture().Where(f => f.Purchasable.LevelUnlocked <= _levelXP.Level.Value).OrderBy(f => f.Usable.UseTime).LastOrDefault();
 				var farthestExpectedQueueTime = 0f;
-				if (diguidest) {
-					farthestExpectedQueueTime = diguidest.Usable.UseTime;
+				if (longestUseFurniture) {
+					farthestExpectedQueueTime = longestUseFurniture.Usable.UseTime;
 				}
 				// Each unhappy customer adds a quarter of the longest unlocked furniture use time,
 				// at least 15 s; e.g. 2 customers with 100 s use time add 50 s.
