@@ -20,7 +20,7 @@ public class StaffData
     public string Effect;
 
     [FromCSV("5-star", Importer = typeof(IntImporter))]
-    public int Value5Start;
+    public int Value5Star;
 
     [FromCSV("4-star", Importer = typeof(IntImporter))]
     public int Value4Star;
@@ -41,7 +41,7 @@ public class StaffData
     {
         switch (starLevel)
         {
-            case 5: return Value5Start;
+            case 5: return Value5Star;
             case 4: return Value4Star;
             case 3: return Value3Star;
             case 2: return Value2Star;
