@@ -137,12 +137,12 @@ namespace RegularCustomerSelectionButton
                 DrawerTransform.anchoredPosition = drawerAnchoredPos;
             }
 
-            Vector2 sizeds = Viewport.sizeDelta;
+            Vector2 viewportSize = Viewport.sizeDelta;
             // Viewport is content + 34, capped at 634 plus half the button width.
-            sizeds.x = Mathf.Min(MAX_VIEWPORT_WIDTH + buyMoreRegularsTrans.rect.width / 2,
+            viewportSize.x = Mathf.Min(MAX_VIEWPORT_WIDTH + buyMoreRegularsTrans.rect.width / 2,
                 RegularSlotsScrollContent.rect.width + VIEWPORT_EXTRA_WIDTH);
 
-            Viewport.sizeDelta = sizeds;
+            Viewport.sizeDelta = viewportSize;
         }
 
         /// <summary>
