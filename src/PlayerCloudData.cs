@@ -88,6 +88,7 @@ public class PlayerCloudData : BaseRequest
                 if (string.IsNullOrEmpty(response.Url))
                 {
                     Debug.LogWarning("#SaveGame# Url null on save game request");
+                    _newSaveSubject.OnNext(Unit.Default);
                     return;
                 }
                 var www = new WWWForm();

@@ -88,8 +88,8 @@ public class SaveDialogOnBackButton : MonoBehaviour
                      .ObserveOnMainThread()
                      .Subscribe(__ =>
                      {
-                         // Time resumes when the save completes. The app quits only if the user
-                         // already dismissed the prompt with the back key.
+                         // Time resumes when the save request ends, saved or refused. The app quits
+                         // only if the user already dismissed the prompt with the back key.
                          timeController.Pause(false);
                          _saved = true;
                          if (_shouldQuit)

@@ -502,6 +502,10 @@ namespace AI {
             // Repeats until the reception exposes a check-in position.
             while (checkinTrans == null) {
                 checkinTrans = reception.CheckinPos;
+                if (checkinTrans == null) {
+                    yield return Timing.WaitForOneFrame;
+                    continue;
+                }
                 yield return runner.WaitFor(runner.Run(Behaviours.GoTo(runner, checkinTrans.position, 0.6f)));
             }
 

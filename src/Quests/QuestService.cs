@@ -151,7 +151,7 @@ namespace Quests
         /// <returns></returns>
         public IObservable<string> OnQuestCompleted()
         {
-            // Emits the id of the component whose action last ran, not always the id that changed.
+            // Emits the id of each component that completes.
             return _questCompletionSubject;
         }
 
@@ -214,7 +214,10 @@ namespace Quests
                 State.QuestsStatus.Add(questComponent.ID, check);
 
                 // Notify quest completed.
-                _questCompletionSubject.OnNext(_currentlyExecutingQuestComp);
+                if (check)
+                {
+                    _questCompletionSubject.OnNext(questComponent.ID);
+                }
             }
             else if (State.QuestsStatus[questComponent.ID] != check)
             {
@@ -231,7 +234,10 @@ namespace Quests
                     State.QuestsStatus[questComponent.ID] = check;
 
                     // Notify quest completed.
-                    _questCompletionSubject.OnNext(_currentlyExecutingQuestComp);
+                    if (check)
+                    {
+                        _questCompletionSubject.OnNext(questComponent.ID);
+                    }
                 }
             }
         }
@@ -243,8 +249,7 @@ namespace Quests
         /// <param name="questComponent">Quest component that got completed</param>
         private void OnQuestCompleted(Quest quest, QuestComponent questComponent)
         {
-            // Remembered so that re-entrant reports for this id are ignored and the completion
-            // subject emits it.
+            // Remembered so that re-entrant reports for this id are ignored.
             _currentlyExecutingQuestComp = questComponent.ID;
             ExecuteQuestAction(quest, questComponent);
             Debug.Log("#Quests# QuestComp completed -> " + questComponent.ID);

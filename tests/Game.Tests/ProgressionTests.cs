@@ -82,6 +82,8 @@ public class ProgressionTests
     {
         StartGym(tutorial: true);
         var quests = Service<Quests.IQuestService>();
+        var completed = new System.Collections.Generic.List<string>();
+        System.ObservableExtensions.Subscribe(quests.OnQuestCompleted(), completed.Add);
         var focusBase = GameObject.Find("FocusService/FocusWidget").transform.Find("Base").gameObject;
         GameHarness.RunUntil(() => focusBase.activeSelf, 10f, "the focus widget");
         var storyText = GameObject.Find("FocusService/FocusWidget/Base/StoryButton/StoryText").GetComponent<Text>();
@@ -104,6 +106,8 @@ public class ProgressionTests
         Click(rushButton);
 
         Assert.IsTrue(quests.IsQuestCompleted("welcome-4-rushing"));
+        CollectionAssert.AreEquivalent(new[] { "welcome-2-reward", "welcome-3-rush", "welcome-4-rushing" }, completed,
+            "each step that completes is announced once, under its own id");
         Assert.IsFalse(focusBase.activeSelf);
         Assert.IsTrue(ButtonAt("TasksWidget/OpenButton").enabled);
         Assert.Greater(Time.timeScale, 0f);

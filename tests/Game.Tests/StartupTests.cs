@@ -352,6 +352,21 @@ public class StartupTests
     }
 
     [Test]
+    public void TheBackKeyStillQuitsWhenTheServerRefusesTheSave()
+    {
+        GameHarness.Start(_path);
+        RunToGym();
+        LevelUpTo(2);
+        // The server no longer knows the player: it answers the upload request without a URL.
+        GameSparksServer.Reset();
+
+        Input.PressKey(KeyCode.Escape);
+        Engine.Run(1f);
+        Input.PressKey(KeyCode.Escape);
+        GameHarness.RunUntil(() => Engine.QuitRequested, 5f, "the quit");
+    }
+
+    [Test]
     public void FromTheSetLevelOnEachLevelUpIsSavedToTheCloud()
     {
         GameHarness.Start(_path);
